@@ -1,0 +1,8 @@
+/// <summary>
+/// Callbacks for when a dialog appears and when it closes.
+/// </summary>
+public interface DialogManagerDelegate
+{
+	void dialogShown();
+	void dialogClosed();
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+
+/// <summary>
+/// Read-only touch snapshot, so mouse input can go through the same path as real touches.
+/// </summary>
+public struct tk2dUITouch
+{
+    /// <summary>
+    /// Fixed finger id used to mark the mouse pointer.
+    /// </summary>
+    public const int MOUSE_POINTER_FINGER_ID = 9999;
+    /// <summary>
+    /// Calling this() lets a struct set its auto-properties before all fields are assigned.
+    /// </summary>
+    public tk2dUITouch(TouchPhase _phase, int _fingerId, Vector2 _position, Vector2 _deltaPosition, float _deltaTime) : this()
+    {
+        phase = _phase;
+        fingerId = _fingerId;
+        position = _position;
+        deltaPosition = _deltaPosition;
+        deltaTime = _deltaTime;
+    }
+
+    public tk2dUITouch(Touch touch) : this()
+    {
+        phase = touch.phase;
+        fingerId = touch.fingerId;
+        position = touch.position;
+        deltaPosition = touch.deltaPosition;
+        deltaTime = touch.deltaTime;
+    }
+
+    public TouchPhase phase { get; private set; }
+    public int fingerId { get; private set; }
+    public Vector2 position { get; private set; }
+    public Vector2 deltaPosition { get; private set; }
+    public float deltaTime { get; private set; }
+
+    public override string ToString()
+    {
+        return phase.ToString() + "," + fingerId + "," + position + "," + deltaPosition + "," + deltaTime;
+    }
+}
