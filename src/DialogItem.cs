@@ -76,7 +76,7 @@ public class DialogItem : MonoBehaviour {
 		// The name background is the text width plus 20 and both borders.
 		nameBg.dimensions = new Vector2(width + 20 + padLeft + padRight, nameBg.dimensions.y);
 
-		if (data.orientation == DialogManager.Orientation.Left) {
+		if (data.orientation == DialogManager.DialogOrientation.Left) {
 			// The name is placed from the background centre toward the inner side: right for Left
 			// orientation, left otherwise.
 			name.transform.position = new Vector3(nameBg.transform.position.x + width*0.5f + padLeft + 20, name.transform.position.y, name.transform.position.z);
@@ -89,7 +89,7 @@ public class DialogItem : MonoBehaviour {
 	public void setData(DialogManager.DialogItemData _data) {
 		data = _data;
 
-		if( data.orientation == DialogManager.Orientation.Left) {
+		if( data.orientation == DialogManager.DialogOrientation.Left) {
 			content.transform.parent = fromLeftAnimation.gameObject.transform;
 			// The animator object is disabled until animate() turns it on, so the slide-in starts
 			// only then.
@@ -109,7 +109,7 @@ public class DialogItem : MonoBehaviour {
 	
 	public void animate() {
 		
-		if(data.orientation == DialogManager.Orientation.Left) {
+		if(data.orientation == DialogManager.DialogOrientation.Left) {
 			fromLeftAnimation.gameObject.SetActive(true);
 			StartCoroutine(checkForAnimationEnd(fromLeftAnimation.gameObject));
 		} else {

@@ -102,15 +102,15 @@ public class PlayerUIScript : MonoBehaviour {
 		redScreen.color = redColor;
 
 
-		if (X.getKarciItemLevel(X.EquipItem.Shields_Front) == -1) {
+		if (X.getNormeraItemLevel(X.EquipItem.Shields_Front) == -1) {
 			shield_sprite.renderer.enabled = false;
 		}
 
-		if (X.getKarciItemLevel(X.EquipItem.Shields_Edge) == -1) {
+		if (X.getNormeraItemLevel(X.EquipItem.Shields_Edge) == -1) {
 			shield_sprite_side.renderer.enabled = false;
 		}
 
-		if (X.getKarciItemLevel(X.EquipItem.Shields_Top) == -1) {
+		if (X.getNormeraItemLevel(X.EquipItem.Shields_Top) == -1) {
 			shield_sprite_top.renderer.enabled = false;
 		}
 

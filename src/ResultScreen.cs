@@ -202,7 +202,7 @@ public class ResultScreen : MonoBehaviour {
 	public void setLevelResult(ResultScreenLevelResultTYpe res) {
 		this.result = res;
 		
-		if (res == ResultScreenLevelResultTYpe.Won) {
+		if (res == ResultScreenLevelResultTYpe.Success) {
 			levelResultTxt.text = LocalizationManager.i.GetText(LString.RESULT_SUCCESS);
 			currentBadge = badgeWin;
 			badgeWinGO.SetActive(true);
@@ -272,7 +272,7 @@ public class ResultScreen : MonoBehaviour {
 	}
 	
 	public void continueClicked() {
-		X.playSound("menu/button");
+		X.playSound("menu/button", 1f);
 		
 		if (theDelegate != null) {
 			theDelegate.resultScreenContinueClicked();
@@ -282,7 +282,7 @@ public class ResultScreen : MonoBehaviour {
 	}
 	
 	public void retryClicked() {
-		X.playSound("menu/button");
+		X.playSound("menu/button", 1f);
 		
 		if (theDelegate != null) {
 			theDelegate.resultScreenRetryClicked();
@@ -292,7 +292,7 @@ public class ResultScreen : MonoBehaviour {
 	}
 	
 	public void menuClicked() {
-		X.playSound("menu/button");
+		X.playSound("menu/button", 1f);
 		
 		if (theDelegate != null) {
 			theDelegate.resultScreenMenuClicked();
@@ -313,7 +313,7 @@ public class ResultScreen : MonoBehaviour {
 	IEnumerator doPlaySoundDelayed(string sound, float delay) {
 		yield return new WaitForSeconds(delay);
 		
-		X.playSound(sound);
+		X.playSound(sound, 1f);
 	}
 	
 	
@@ -626,7 +626,7 @@ public class ResultScreen : MonoBehaviour {
 				}
 			}
 			
-			if (result == ResultScreenLevelResultTYpe.Won) {
+			if (result == ResultScreenLevelResultTYpe.Success) {
 				if (currentBadge[BADGE_SPRITE].color.a > .25f) {
 					if (!light_rays.gameObject.activeInHierarchy) {
 						light_rays.SetActive(true);

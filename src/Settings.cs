@@ -94,7 +94,7 @@ public class Settings : MonoBehaviour
 	}
 	
 	IEnumerator loadAsyncScene(string scene) {
-        loading_risko loading = X.showLoading();
+        loading_ixnerix loading = X.showLoading();
 
 		// Time.timeScale is set to 1 both before the coroutine starts and after the load begins,
 		// so a paused game (timeScale 0) cannot stall the loading animation.

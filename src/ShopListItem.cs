@@ -268,14 +268,14 @@ public class ShopListItem : MonoBehaviour
         // buy or upgrade price. It never re-enables them.
         if (itemData.stateOfCurrentLevelHasFlag(ItemShopState.Available) && !itemData.stateOfCurrentLevelHasFlag(ItemShopState.Purchased))
         {
-            if (!Game.Instance.hasCredits(itemData.getPriceOfBaseLevel()))
+            if (!X.i.hasCredits(itemData.getPriceOfBaseLevel()))
             {
                 disableButtonGraphics = true;
             }
         }
         else if (itemData.stateOfUpgradeExists() && itemData.stateOfUpgradeHasFlag(ItemShopState.Available))
         {
-            if (!Game.Instance.hasCredits(itemData.getPriceOfUpgrade()))
+            if (!X.i.hasCredits(itemData.getPriceOfUpgrade()))
             {
                 disableButtonGraphics = true;
             }
@@ -655,7 +655,7 @@ public class ShopListItem : MonoBehaviour
         // WaitForSeconds uses scaled time, and the coroutine stops if this GameObject is
         // deactivated before the delay ends.
         yield return new WaitForSeconds(delay);
-        Game.playSound(sound, 1);
+        X.playSound(sound, 1);
     }
 
     private void upgradeButtonClicked()
@@ -687,7 +687,7 @@ public class ShopListItem : MonoBehaviour
             {
                 // The purchase goes ahead only when removeCredits returns true. Otherwise the
                 // not-enough-credits window is shown.
-                if (Game.Instance.removeCredits(itemData.getPriceOfBaseLevel()))
+                if (X.i.removeCredits(itemData.getPriceOfBaseLevel()))
                 {
 
                     if (parent.getUpgradeSpeed(this) > 0)
@@ -712,7 +712,7 @@ public class ShopListItem : MonoBehaviour
             }
             else
             {
-                if (Game.Instance.removeCredits(itemData.getPriceOfUpgrade()))
+                if (X.i.removeCredits(itemData.getPriceOfUpgrade()))
                 {
                     if (parent.getUpgradeSpeed(this) > 0)
                     {
@@ -743,51 +743,51 @@ public class ShopListItem : MonoBehaviour
 
         switch (ii.getType())
         {
-            case Game.InventoryItemType.Armor:
+            case X.InventoryItemType.Armor:
                 switch (ii.getEquipItem())
                 {
-                    case Game.EquipItem.Armor_Cabin:
+                    case X.EquipItem.Armor_Cabin:
                         playSoundDelayed("menu/lvl-armour", SoundsDelays.ARMOR_COCKPIT_SOUND_DELAY[level]); break;
-                    case Game.EquipItem.Armor_Wings:
+                    case X.EquipItem.Armor_Wings:
                         playSoundDelayed("menu/lvl-armour", SoundsDelays.ARMOR_WINGS_SOUND_DELAY[level]); break;
-                    case Game.EquipItem.Armor_Motor:
+                    case X.EquipItem.Armor_Motor:
                         playSoundDelayed("menu/lvl-armour", SoundsDelays.ARMOR_ENGINES_SOUND_DELAY[level]); break;
                 }
                 break;
-            case Game.InventoryItemType.Engine:
+            case X.InventoryItemType.Engine:
                 playSoundDelayed("menu/lvl-engine", SoundsDelays.ENGINES_SOUND_DELAY[level]);
                 break;
-            case Game.InventoryItemType.Mods:
+            case X.InventoryItemType.Mods:
                 switch (ii.getEquipItem())
                 { 
-                    case Game.EquipItem.Shields_Top: playSoundDelayed("menu/lvl-shield", SoundsDelays.SHIELD_TOP_SOUND_DELAY[level]); break;
-                    case Game.EquipItem.Shields_Front: playSoundDelayed("menu/lvl-shield", SoundsDelays.SHIELD_FRONT_SOUND_DELAY[level]); break;
-                    case Game.EquipItem.Shields_Edge: playSoundDelayed("menu/lvl-shield", SoundsDelays.SHIELD_ENGINE_SOUND_DELAY[level]); break;
+                    case X.EquipItem.Shields_Top: playSoundDelayed("menu/lvl-shield", SoundsDelays.SHIELD_TOP_SOUND_DELAY[level]); break;
+                    case X.EquipItem.Shields_Front: playSoundDelayed("menu/lvl-shield", SoundsDelays.SHIELD_FRONT_SOUND_DELAY[level]); break;
+                    case X.EquipItem.Shields_Edge: playSoundDelayed("menu/lvl-shield", SoundsDelays.SHIELD_ENGINE_SOUND_DELAY[level]); break;
                     // Magnet has no delay table and plays at once.
-                    case Game.EquipItem.Magnet: playSoundDelayed("menu/lvl-shield", 0); break;
+                    case X.EquipItem.Magnet: playSoundDelayed("menu/lvl-shield", 0); break;
                 }
                 break;
-            case Game.InventoryItemType.WeaponPrimary:
-            case Game.InventoryItemType.WeaponSecondary:
+            case X.InventoryItemType.WeaponPrimary:
+            case X.InventoryItemType.WeaponSecondary:
                 switch (ii.getEquipItem())
                 {
-                    case Game.EquipItem.Minigun:
+                    case X.EquipItem.Minigun:
                         // Level 0 is the purchase itself, so it gets the buy sound.
                         if (level == 0)
                             playSoundDelayed("menu/weapon-buy", SoundsDelays.MAXIMUS_SOUND_DELAY[level]);
                         else
                             playSoundDelayed("menu/lvl-weapon-2", SoundsDelays.MAXIMUS_SOUND_DELAY[level]);
                         break;
-                    case Game.EquipItem.Plasma:
+                    case X.EquipItem.Plasma:
                         playSoundDelayed("menu/lvl-weapon", SoundsDelays.AVENGER_SOUND_DELAY[level]);
                         break;
-                    case Game.EquipItem.Laser:
+                    case X.EquipItem.Laser:
                         if (level == 0)
                             playSoundDelayed("menu/weapon-buy", SoundsDelays.PROTECTOR_SOUND_DELAY[level]);
                         else
                             playSoundDelayed("menu/lvl-weapon-2", SoundsDelays.PROTECTOR_SOUND_DELAY[level]);
                         break;
-                    case Game.EquipItem.Rockets:
+                    case X.EquipItem.Rockets:
                         if (level == 0)
                             playSoundDelayed("menu/weapon-buy", SoundsDelays.HORNET_SOUND_DELAY[level]);
                         else

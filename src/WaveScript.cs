@@ -321,7 +321,7 @@ public class WaveScript : MonoBehaviour {
 		wave_manager_script.setType(waveType);
 		
 	// SCOUT	
-		if(enemyType == EnemyType.SCOUT)
+		if(enemyType == EnemyType.ENEMY_1)
 			enemyHealth = PlayerData.scoutHP;
 		else if(enemyType == EnemyType.ENEMY_2a)
 			enemyHealth = PlayerData.fighterHP;

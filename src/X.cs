@@ -169,7 +169,7 @@ public class X {
 		int killed, int killed_total,int structures) {
 		ResultScreen w = ResultScreen.createWindow(theDelegate);
 		w.centerWindow();
-		w.setLevelResult((success)?ResultScreenLevelResultTYpe.Success:ResultScreenLevelResultTYpe.Fail);
+		w.setLevelResult((success)?ResultScreenLevelResultTYpe.Success:ResultScreenLevelResultTYpe.Failed);
 		w.setLevelNumber(X.i.Level+1);
 		w.setValue(ResultScreenItemType.Credits_Collected,credits);
 		w.setValue(ResultScreenItemType.Credits_Collected_Total,credits_total);
@@ -390,7 +390,7 @@ public class X {
 	}
 	
 	public int getMaxSpeed(){
-		return (int)maxStatsSum[(int)OverallStatType.Speed];
+		return (int)maxStatsSum[(int)OverallStatType.Weight];
 	}
 	
 	private void setUpgrades() {
@@ -865,10 +865,10 @@ public class X {
 						case X.EquipItem.Rockets:
 							switch((Stats)z){
 								case Stats.WeaponPrimaryDmg: 
-									maxStatsSum[(int)OverallStatType.Attack]+=maxStat;
+									maxStatsSum[(int)OverallStatType.Damage]+=maxStat;
 									break;
 								case Stats.WeaponPrimaryWeight: 
-									maxStatsSum[(int)OverallStatType.Speed]+=maxStat;
+									maxStatsSum[(int)OverallStatType.Weight]+=maxStat;
 									break;
 							}
 							break;
@@ -877,7 +877,7 @@ public class X {
 						case X.EquipItem.Armor_Motor:
 							switch((Stats)z){
 								case Stats.ArmorWeight: 
-									maxStatsSum[(int)OverallStatType.Speed]+=maxStat;
+									maxStatsSum[(int)OverallStatType.Weight]+=maxStat;
 									break;
 								case Stats.ArmorDefense: 
 									maxStatsSum[(int)OverallStatType.Defense]+=maxStat;
@@ -889,7 +889,7 @@ public class X {
 						case X.EquipItem.Shields_Front:
 							switch((Stats)z){
 								case Stats.ShieldWeight: 
-									maxStatsSum[(int)OverallStatType.Speed]+=maxStat;
+									maxStatsSum[(int)OverallStatType.Weight]+=maxStat;
 									break;
 								case Stats.ShieldDefense: 
 									maxStatsSum[(int)OverallStatType.Defense]+=maxStat;
@@ -899,7 +899,7 @@ public class X {
 						case X.EquipItem.Engines:
 							switch((Stats)z){
 								case Stats.EngineTorque: 
-									maxStatsSum[(int)OverallStatType.Power]+=maxStat;
+									maxStatsSum[(int)OverallStatType.Torque]+=maxStat;
 									break;
 							}
 							break;

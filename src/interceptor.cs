@@ -129,7 +129,7 @@ public class interceptor : MonoBehaviour, EnemySpecial{
 
 		
 		_cmn.addExplosion(_transform.position,5000,ExplosionType.ENEMY_02);
-		Pool.Instance.addCorpseFromPool(EnemyType.INTERCEPTOR, transform,_enemy.waveSpeed);
+		Pool.Instance.addCorpseFromPool(EnemyType.INTERCEPTOR, transform,_enemy.waveSpeed, -1);
 		
 		_enemy.removeFromScene();
 		yield return new WaitForSeconds(0.1f);

@@ -240,7 +240,7 @@ public class Pool : MonoBehaviour
 	/// </summary>
 	public GameObject addEnemyFromPool(EnemyType _type, Transform _transform, float _scale)
 	{
-		if(_type == EnemyType.SCAVENGER){
+		if(_type == EnemyType.ENEMY_1){
 			pool = enemy_1;
 		} else if(_type == EnemyType.ENEMY_2a){
 			pool = enemy_2a;
@@ -381,7 +381,7 @@ public class Pool : MonoBehaviour
 
 	public GameObject addCorpseFromPool(EnemyType _type, Transform _transform, float _speed, float _scale)
 	{
-		if(_type == EnemyType.SCAVENGER){
+		if(_type == EnemyType.ENEMY_1){
 			pool = corpse_1;
 		} else if(_type == EnemyType.ENEMY_2a){
 			pool = corpse_2a;
@@ -565,7 +565,7 @@ public class Pool : MonoBehaviour
 		
 		// A level of -1 means the item is not equipped and its shot pool is left unset; a valid
 		// level indexes the matching prefab array.
-		int karciLvl = X.getKarciItemLevel(X.EquipItem.Plasma);
+		int karciLvl = X.getNormeraItemLevel(X.EquipItem.Plasma);
 		
 		//instance playerShots1
 		if(karciLvl>-1)
@@ -582,7 +582,7 @@ public class Pool : MonoBehaviour
 			}
 		}
 		
-		karciLvl = X.getKarciItemLevel(X.EquipItem.Minigun);
+		karciLvl = X.getNormeraItemLevel(X.EquipItem.Minigun);
 		
 		//instance playerShots2
 		if(karciLvl>-1)
@@ -599,7 +599,7 @@ public class Pool : MonoBehaviour
 			}
 		}
 		
-		karciLvl = X.getKarciItemLevel(X.EquipItem.Laser);
+		karciLvl = X.getNormeraItemLevel(X.EquipItem.Laser);
 		
 		//instance playerShots3
 		if(karciLvl>-1)
@@ -661,7 +661,7 @@ public class Pool : MonoBehaviour
 			enemy_missiles_1s[i].active = false;
 		}
 		
-		karciLvl = X.getKarciItemLevel(X.EquipItem.Rockets);
+		karciLvl = X.getNormeraItemLevel(X.EquipItem.Rockets);
 		if(karciLvl>-1)
 		{
 			player_missiles_1 = new GameObject[10];

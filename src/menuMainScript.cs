@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public class menuMainScript_bak : MonoBehaviour {
+public class menuMainScript : MonoBehaviour {
 
 	public GameObject hangar;
 	public GameObject randomShip;
@@ -53,6 +53,12 @@ public class menuMainScript_bak : MonoBehaviour {
 
 	public LayerMask layermask;
 
+	// What the shop camera looks at (the whole ship, or the part the shop turns it to) and the pose
+	// the shop asks of it.
+	private Transform wholeShipLookAt;
+	private Vector3 shopCameraPosition;
+	private Vector3 shopCameraEulerAngles;
+
 	void Start () {
 
 	}
@@ -60,6 +66,9 @@ public class menuMainScript_bak : MonoBehaviour {
 	void Awake()
 	{
 		shop_camera_pivot = GameObject.Find("cam_obj_shop");
+		shopCameraPosition = shop_camera_pivot.transform.position;
+		shopCameraEulerAngles = shop_camera_pivot.transform.eulerAngles;
+		wholeShipLookAt = targetLookAt;
 		// Speed starts at -1 so the first animateShip call flips it to +1 and plays the hangar
 		// animation forwards.
 		hangar.GetComponent<Animation>()["hangar_animation"].speed = -1f;
@@ -95,8 +104,28 @@ public class menuMainScript_bak : MonoBehaviour {
 	}
 
 	private void UpdateChangeCamera() {
+		// Until the player turns the ship by hand, the shop camera eases to the asked pose; in the
+		// shop the player camera keeps turning to what it should look at.
 		if (changeCameraToShop) {
+			shop_camera_pivot.transform.position = Vector3.Lerp(shop_camera_pivot.transform.position, shopCameraPosition, 5 * Time.deltaTime);
+			shop_camera_pivot.transform.rotation = Quaternion.Slerp(shop_camera_pivot.transform.rotation, Quaternion.Euler(shopCameraEulerAngles), 5 * Time.deltaTime);
 		}
+		if (shopActive) {
+			Quaternion rotation = Quaternion.LookRotation(targetLookAt.position - playerCamera.transform.position);
+			playerCamera.transform.rotation = Quaternion.Slerp(playerCamera.transform.rotation, rotation, 5 * Time.deltaTime);
+		}
+	}
+
+	/// <summary>
+	/// The shop camera looks at the part, or at the whole ship for null.
+	/// </summary>
+	public void changeTargetLookAt(GameObject part) {
+		targetLookAt = part != null ? part.transform : wholeShipLookAt;
+	}
+
+	public void setCamRotationAndPosition(Vector3 position, Vector3 eulerAngles) {
+		shopCameraPosition = position;
+		shopCameraEulerAngles = eulerAngles;
 	}
 
 	private void shipAnimation() {
@@ -135,6 +164,10 @@ public class menuMainScript_bak : MonoBehaviour {
 
 	private void startGameScene(tk2dUIItem wat) {
 		hangar.GetComponent<hangarScript>().loadScene("gameScene");
+	}
+
+	private void openSettings(tk2dUIItem button) {
+		Settings.createWindow(mainMenuParentObject).showMenuButtons();
 	}
 
 	private void rotateCamera() {
@@ -356,6 +389,7 @@ public class menuMainScript_bak : MonoBehaviour {
 		shopParentObject = Instantiate(Resources.Load("prefabs/shop/UI_Shop"), new Vector3(0,0,-100), Quaternion.identity) as GameObject;
 		
 		shopScript = shopParentObject.GetComponent<ShopScript>();
+		shopScript.setMainMenuScript(this);
 		
 		// Makes the shop's back button send its messages to this object.
 		shopParentObject.transform.Find("btn_back").GetComponent<tk2dUIItem>().sendMessageTarget = gameObject;

@@ -1,0 +1,70 @@
+// Test helper: a fresh start of the game through the host's session, as a new process would have it.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using Host;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class Play {
+	public readonly Session Session;
+	public readonly string Data;
+	public readonly List<string> Log = new List<string>();
+
+	public Play(string data = null, string lang = "English") {
+		Statics.Restore();
+		Data = data ?? NewDataFolder();
+		Engine.Output = Log.Add;
+		Session = new Session(Data, 720, 1280, 1, lang);
+	}
+
+	public static string NewDataFolder() {
+		return Path.Combine(Path.GetTempPath(), "play-" + Guid.NewGuid().ToString("N"));
+	}
+
+	public Play Run(params string[] lines) {
+		foreach (string line in lines) Session.Run(line);
+		Assert.Empty(Engine.Errors);
+		return this;
+	}
+
+	public GameObject Find(string path) { return Session.Find(path); }
+
+	public string Text(string path) {
+		GameObject go = Find(path);
+		Assert.True(go != null, path + " is not shown");
+		return go.GetComponent<tk2dTextMesh>().text;
+	}
+
+	public bool Logged(string part) { return Log.Any(l => l.Contains(part)); }
+}
+
+/// <summary>The game's static fields as a new process has them, put back before each start.</summary>
+static class Statics {
+	static List<KeyValuePair<FieldInfo, object>> initial;
+
+	public static void Restore() {
+		if (initial == null) {
+			initial = new List<KeyValuePair<FieldInfo, object>>();
+			foreach (Type t in typeof(X).Assembly.GetTypes()) {
+				if (t.IsGenericTypeDefinition) continue;
+				RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					if (!f.IsLiteral && !f.IsInitOnly) initial.Add(new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null))));
+			}
+		}
+		foreach (KeyValuePair<FieldInfo, object> s in initial) s.Key.SetValue(null, Copy(s.Value));
+	}
+
+	static object Copy(object v) {
+		if (v is Array) return ((Array)v).Length < 10000 ? ((Array)v).Clone() : v;
+		if (v is IList || v is IDictionary) return Activator.CreateInstance(v.GetType(), v);
+		return v;
+	}
+}
