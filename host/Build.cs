@@ -44,12 +44,17 @@ public static class Build {
 		return Add<tk2dTextMesh>(Obj(name, parent, x, y, -1));
 	}
 
+	/// <summary>A sprite, drawn (in the real toolkit) by its MeshRenderer.</summary>
 	public static tk2dSprite Sprite(GameObject parent, string name, string sprite, float x, float y) {
-		return Add<tk2dSprite>(Obj(name, parent, x, y, 0), s => s.spriteName = sprite);
+		GameObject go = Obj(name, parent, x, y, 0);
+		Add<MeshRenderer>(go);
+		return Add<tk2dSprite>(go, s => s.spriteName = sprite);
 	}
 
 	public static tk2dSlicedSprite Sliced(GameObject parent, string name, string sprite, float w, float h) {
-		return Add<tk2dSlicedSprite>(Obj(name, parent), s => { s.spriteName = sprite; s.dimensions = new Vector2(w, h); });
+		GameObject go = Obj(name, parent);
+		Add<MeshRenderer>(go);
+		return Add<tk2dSlicedSprite>(go, s => { s.spriteName = sprite; s.dimensions = new Vector2(w, h); });
 	}
 
 	/// <summary>A pressable item sending its click to target's method.</summary>

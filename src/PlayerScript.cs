@@ -181,6 +181,10 @@ public class PlayerScript : MonoBehaviour, IDamageable<float> {
 		{
 			Destroy(_transform.FindChild(modelPath + "guns_plasma").gameObject);
 		}
+		if( X.getNormeraItemLevel(X.EquipItem.Rockets) == -1 )
+		{
+			Destroy(_transform.FindChild(modelPath + "guns_rockets").gameObject);
+		}
 		
 		// armors
 		if( X.getNormeraItemLevel(X.EquipItem.Armor_Cabin) < 0 )

@@ -313,7 +313,7 @@ public static class Screen {
 public static class SystemInfo {
 	public static string graphicsDeviceName { get { return "Stand-in"; } }
 	public static int graphicsMemorySize { get { return 1024; } }
-	public static int processorCount { get { return Environment.ProcessorCount; } }
+	public static int processorCount { get { return 4; } }
 }
 
 public enum KeyCode { None, Escape, Space }
