@@ -56,6 +56,8 @@ public static class Hangar {
 			Clip("hangar_animation", 6, 0f, "playHangarOpeningSound", null, 0.5f, "openDoor", null, 1f, "playShipAnimSound", null,
 				1.5f, "shake", 2f, 2.5f, "shake", 0f, 3f, "startLight", null, 4f, "startUI", null, 5.5f, "resetDoorParticles", null),
 			Clip("hangar_door", 1.5f));
+		// The door stands closed: the first press turns its clip forward and opens it.
+		hangar.GetComponent<Animation>()["hangar_door"].speed = -1;
 		Audio(hangar, Sound("hangar_effects", 3));
 		Add<AudioSource>(hangar, a => { a.clip = Sound("hangar_music", 120); a.loop = true; });
 		Add<hangarScript>(hangar, h => { h.doorParticles = doorParticles; h.shipModel = shipModel; h.cam_obj = rig; });
@@ -93,8 +95,12 @@ public static class Hangar {
 		GameObject raketa = Obj("raketa", model);
 		Anim(raketa, Clip("weapons_leaving", 1), Clip("armor_arriving", 1));
 		foreach (string prefix in ModelPrefixes) {
+			// Where the part sits on the ship: guns on the wings, shields around, armour and engine on the hull.
+			Vector3 at = prefix.StartsWith("engine") || prefix.StartsWith("motor") || prefix.EndsWith("_E_") ? new Vector3(0, 0, -500)
+				: prefix.StartsWith("cabin") || prefix.EndsWith("_F_") ? new Vector3(0, 50, 500)
+				: prefix.StartsWith("wings") || prefix.EndsWith("_T_") ? new Vector3(0, 150, 0) : new Vector3(prefix.Length * 30 - 450, 0, 100);
 			for (int i = 1; i <= 3; i++) {
-				GameObject part = Obj(prefix + i, raketa);
+				GameObject part = Obj(prefix + i, raketa, at.x, at.y, at.z);
 				Add<MeshFilter>(part);
 				Add<MeshRenderer>(part, r => r.material = new Material(Shader.Find("Diffuse")));
 				if (prefix.StartsWith("Ship_")) {

@@ -109,7 +109,7 @@ public static class Pieces {
 
 	static void Fighter(GameObject e, ShotType shot) {
 		Add<CommonEnemy>(e, c => c.FMOD_explosion_name = "explosions/explode-ship-small");
-		Gun(e, "enemy_gun", shot, true, 1f, 1.5f, 180);
+		Gun(e, "enemy_gun", shot, true, 2f, 4f, 180);
 	}
 
 	/// <summary>Its doors open once it is on screen, arming the two missile cannons it can lose.</summary>
@@ -121,7 +121,7 @@ public static class Pieces {
 			GameObject cannon = Model(side, body, i == 0 ? -300 : 300, 0, 0);
 			Add<DestructablePart>(cannon, d => { d.health = 600; d.creditsDrop = 10; d.explosionSound = "explosions/explode-ship-small"; });
 			Add<check2Dcollision>(cannon, c => c.colliderBounds = new Vector2(50, 50));
-			EnemyGun gun = Gun(cannon, "enemy_gun", ShotType.ENEMY_HOMING_MISSILE, true, 1f, 3f, 180);
+			EnemyGun gun = Gun(cannon, "enemy_gun", ShotType.ENEMY_HOMING_MISSILE, true, 1f, 6f, 180);
 			gun.parent = body.transform;
 			gun.sound = "shoot/shoot-enemy-rocket";
 			guns[i++] = gun.gameObject;

@@ -48,40 +48,40 @@ public static class Segments {
 		Add<GenerateBuilding>(Obj("building_" + type, root, x, 0, z), b => { b.type = type; b.gunDelay = 0.5f; });
 	}
 
-	/// <summary>Level 1: scouts and fighters, a depot, the cannon and a laser tower; a win position ends it.</summary>
+	/// <summary>Level 1: scouts and fighters and a depot; a win position ends it.</summary>
 	static GameObject Segment0(GameObject manager) {
 		GameObject root = Root("segment_0");
 		Wave(root, manager, 7000, 0, EnemyType.ENEMY_1, WaveType.F_1, 5, 0.5f, 1, BonusType.BONUS_CREDITS,
 			G(WaveGesture.GUNS_ACTIVE, 0), G(WaveGesture.WAIT, 1.5f), G(WaveGesture.SPIN, 45, GestureOption.RADIUS, 2));
 		Building(root, BuildingType.DESTRUCTABLE, -1800, 12000);
 		Wave(root, manager, 16000, 0, EnemyType.ENEMY_2a, WaveType.F_2, 3, 0.6f, 2, BonusType.BONUS_HP,
-			G(WaveGesture.GUNS_ACTIVE, 0), G(WaveGesture.NEXT_STATE_POS_H, 0.7f), G(WaveGesture.FOLLOW_PLAYER, 0));
-		Building(root, BuildingType.CANNON, 1800, 20000);
-		Building(root, BuildingType.LASER, 0, 24000);
-		Add<WinPosition>(Obj("win", root, 0, 0, 32000));
+			G(WaveGesture.GUNS_ACTIVE, 0), G(WaveGesture.NEXT_STATE_POS_H, 0.7f), G(WaveGesture.SPIN, -90, GestureOption.RADIUS, 2));
+		Add<WinPosition>(Obj("win", root, 0, 0, 26000));
 		return root;
 	}
 
-	/// <summary>Level 2: the radial, side and spiral towers, then missile cruisers; their last ship ends it.</summary>
+	/// <summary>Level 2: the radial, side, spiral and laser towers and the cannon, then missile cruisers; their last ship ends it.</summary>
 	static GameObject Segment1(GameObject manager) {
 		GameObject root = Root("segment_1");
 		Building(root, BuildingType.RADIAL_SHOT, -1800, 8000);
 		Building(root, BuildingType.SIDE_SHOT, 1800, 11000);
-		Building(root, BuildingType.SPIRAL_SHOT, 0, 14000);
-		Wave(root, manager, 18000, 0, EnemyType.ENEMY_3, WaveType.F_6, 3, 0.4f, 3, BonusType.NONE,
-			G(WaveGesture.GUNS_ACTIVE, 0), G(WaveGesture.INTERLACE, 1), G(WaveGesture.SPIN, 90, GestureOption.RADIUS, 2)).WinOnDisable = true;
+		Building(root, BuildingType.CANNON, -1800, 14000);
+		Building(root, BuildingType.SPIRAL_SHOT, 1800, 17000);
+		Building(root, BuildingType.LASER, 0, 20000);
+		Wave(root, manager, 24000, 0, EnemyType.ENEMY_3, WaveType.F_6, 3, 0.4f, 3, BonusType.NONE,
+			G(WaveGesture.GUNS_ACTIVE, 0), G(WaveGesture.NEXT_STATE_TIME, 2), G(WaveGesture.RANDOM_NAV_POINT, 0)).WinOnDisable = true;
 		return root;
 	}
 
 	/// <summary>Level 3: the interceptor, then the mine cruiser, whose formation bonus wins the level.</summary>
 	static GameObject Segment2(GameObject manager) {
 		GameObject root = Root("segment_2");
-		Wave(root, manager, 7000, 0, EnemyType.INTERCEPTOR, WaveType.F_6, 1, 1, 4, BonusType.BONUS_CREDITS,
-			G(WaveGesture.SET_ACCELERATION, 2), G(WaveGesture.WAIT, 0.5f), G(WaveGesture.SET_SPEED, 0.1f), G(WaveGesture.WAIT, 8), G(WaveGesture.SET_SPEED, 1));
-		Wave(root, manager, 20000, 0, EnemyType.MINE_CRUISER, WaveType.F_6, 1, 1, 5, BonusType.WIN,
-			G(WaveGesture.SET_ACCELERATION, 2), G(WaveGesture.WAIT, 0.5f), G(WaveGesture.SET_SPEED, 0.1f),
+		Wave(root, manager, 7000, 1500, EnemyType.INTERCEPTOR, WaveType.F_6, 1, 1, 4, BonusType.BONUS_CREDITS,
+			G(WaveGesture.SET_ACCELERATION, 2), G(WaveGesture.WAIT, 1.5f), G(WaveGesture.SET_SPEED, 0.1f), G(WaveGesture.WAIT, 12), G(WaveGesture.SET_SPEED, 1)).addCityScript = false;
+		Wave(root, manager, 20000, -1500, EnemyType.MINE_CRUISER, WaveType.F_6, 1, 1, 5, BonusType.WIN,
+			G(WaveGesture.SET_ACCELERATION, 2), G(WaveGesture.WAIT, 1.5f), G(WaveGesture.SET_SPEED, 0.1f),
 			G(WaveGesture.ENEMY_SPECIAL, 0, GestureOption.OPEN_DOOR, 0), G(WaveGesture.ENEMY_SPECIAL, 0, GestureOption.SECONDARY_GUN, 0),
-			G(WaveGesture.GUNS_ACTIVE, 0), G(WaveGesture.WAIT, 20), G(WaveGesture.SET_SPEED, 1));
+			G(WaveGesture.GUNS_ACTIVE, 0), G(WaveGesture.WAIT, 20), G(WaveGesture.SET_SPEED, 1)).addCityScript = false;
 		Add<WinPosition>(Obj("win", root, 0, 0, 70000));
 		return root;
 	}

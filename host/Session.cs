@@ -110,6 +110,7 @@ public class Session {
 		if (toggle != null) parts.Add(toggle.IsOn ? "on" : "off");
 		Animation animation = go.GetComponent<Animation>();
 		if (animation != null) foreach (AnimationState state in animation) if (animation.IsPlaying(state.name)) parts.Add("playing " + state.name + " at " + state.time.ToString("0.00", CultureInfo.InvariantCulture));
+		foreach (AudioSource audio in go.GetComponents<AudioSource>()) if (audio.clip != null) parts.Add(audio.clip.name + (audio.isPlaying ? " playing" : " stopped") + (audio.mute ? " (muted)" : ""));
 		Camera camera = go.GetComponent<Camera>();
 		if (camera != null) parts.Add("fov " + camera.fieldOfView.ToString("0.0", CultureInfo.InvariantCulture));
 		return string.Join(", ", parts);

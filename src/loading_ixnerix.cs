@@ -7,7 +7,6 @@ using UnityEngine;
 /// </summary>
 public class loading_ixnerix : MonoBehaviour {
 
-	private string fromLevel;
 	private tk2dTextMesh loadingText;
 
 	public static loading_ixnerix createScreen() {
@@ -17,7 +16,6 @@ public class loading_ixnerix : MonoBehaviour {
 	}
 
 	void Awake() {
-		fromLevel = Application.loadedLevelName;
 		loadingText = transform.FindChild("loading_txt").GetComponent<tk2dTextMesh>();
 	}
 
@@ -30,10 +28,8 @@ public class loading_ixnerix : MonoBehaviour {
 		loadingText.color = new Color(c.r, c.g, c.b, 0.5f + Mathf.PingPong(Time.realtimeSinceStartup, 0.5f));
 	}
 
-	void Update() {
-		if (Application.loadedLevelName != fromLevel) {
-			X.destroyLoading();
-			Destroy(gameObject);
-		}
+	void OnLevelWasLoaded(int level) {
+		X.destroyLoading();
+		Destroy(gameObject);
 	}
 }

@@ -143,7 +143,7 @@ public class menuMainScript : MonoBehaviour {
 
 		if(Input.GetKeyDown("space") && !shopActive) {
 			animateShip();
-		} else if (Input.GetKeyDown (KeyCode.Escape) && !playerCamera.GetComponent<Animation>().isPlaying) {
+		} else if (Input.GetKeyDown (KeyCode.Escape) && !playerCamera.GetComponent<Animation>().isPlaying && !WindowsManager.isAnyWindowVisible()) {
 			if (!shopActive) {
 				changeToShop();
 			} else {

@@ -43,6 +43,39 @@ public class Play {
 	}
 
 	public bool Logged(string part) { return Log.Any(l => l.Contains(part)); }
+
+	public T Get<T>(string path) {
+		GameObject go = Find(path);
+		Assert.True(go != null, path + " is not shown");
+		return go.GetComponent<T>();
+	}
+
+	/// <summary>The hangar's shop, its first tutorial closed.</summary>
+	public Play OpenShop() {
+		Run("wait 1", "click btn_shop", "wait 1");
+		if (Find("TextWindow(Clone)") != null) Run("click TextWindow(Clone)/btn_back", "wait 0.5");
+		return this;
+	}
+
+	/// <summary>Plays the given level from the hangar, its story dialog read through.</summary>
+	public Play StartLevel(int level) {
+		X.i.Level = level;
+		Run("click btn_play", "wait 1");
+		for (int i = 0; i < 10 && Find("DialogManager(Clone)") != null; i++)
+			Run(Find("DialogManager(Clone)/btn_back") != null ? "click DialogManager(Clone)/btn_back" : "click modal", "wait 0.7");
+		return this;
+	}
+
+	public static void Own(X.EquipItem item) {
+		ItemShopState[] states = (ItemShopState[])typeof(InventoryItem).GetField("shopStates", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(InventoryItem.equipToInventoryItems[item]);
+		states[0] |= ItemShopState.Purchased;
+	}
+
+	/// <summary>The pixel the main camera shows a world point at.</summary>
+	public static string At(Vector3 world) {
+		Vector3 p = Camera.main.WorldToScreenPoint(world);
+		return ((int)p.x) + " " + ((int)p.y);
+	}
 }
 
 /// <summary>The game's static fields as a new process has them, put back before each start.</summary>

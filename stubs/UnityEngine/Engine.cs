@@ -52,7 +52,7 @@ public static class Engine {
 	}
 
 	/// <summary>Loads a scene at once (as the player does with its first scene).</summary>
-	public static void LoadScene(string name) { levelToLoad = name; LoadPendingLevel(); }
+	public static void LoadScene(string name) { RequestLevel(name, null); LoadPendingLevel(); }
 
 	/// <summary>One frame of dt seconds: Start, physics, Update, coroutines, animation, LateUpdate, destroys, loads.</summary>
 	public static void Step(float dt) {
@@ -115,10 +115,13 @@ public static class Engine {
 		return all;
 	}
 
-	internal static void RequestLevel(string name, AsyncOperation op) { levelToLoad = name; levelOperation = op; }
+	/// <summary>LoadLevel loads at the end of this frame; LoadLevelAsync takes one frame more.</summary>
+	internal static void RequestLevel(string name, AsyncOperation op) { levelToLoad = name; levelOperation = op; framesToLoad = op == null ? 0 : 1; }
+	static int framesToLoad;
 
 	static void LoadPendingLevel() {
 		if (levelToLoad == null) return;
+		if (framesToLoad-- > 0) return;
 		string name = levelToLoad;
 		AsyncOperation op = levelOperation;
 		levelToLoad = null; levelOperation = null;
@@ -133,6 +136,7 @@ public static class Engine {
 		WakeAll(pending);
 		DestroyDue();
 		if (op != null) op.isDone = true;
+		foreach (MonoBehaviour b in LiveBehaviours()) CallMessage(b, "OnLevelWasLoaded", sceneOrder.IndexOf(name));
 	}
 
 	internal static void WakeAll(List<Component> list) {

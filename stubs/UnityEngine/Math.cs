@@ -104,10 +104,11 @@ public struct Quaternion {
 				ey = Mathf.Atan2(-r.z, r.x) * Mathf.Rad2Deg;
 				ez = 0;
 			}
-			return new Vector3(Mathf.Repeat(ex, 360), Mathf.Repeat(ey, 360), Mathf.Repeat(ez, 360));
+			return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
 		}
 		set { this = Euler(value); }
 	}
+	static float Degrees(float a) { a = Mathf.Repeat(a, 360); return a > 359.9995f ? 0 : a; }
 	public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 	public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 	public static float Angle(Quaternion a, Quaternion b) {

@@ -61,7 +61,7 @@ public class MeshRenderer : Renderer {}
 
 public class LineRenderer : Renderer {
 	public bool useWorldSpace = true;
-	internal Vector3[] positions = new Vector3[0];
+	internal Vector3[] positions = new Vector3[2];
 	internal float startWidth, endWidth;
 	public void SetVertexCount(int n) { System.Array.Resize(ref positions, n); }
 	public void SetPosition(int i, Vector3 p) { positions[i] = p; }
