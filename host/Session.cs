@@ -111,6 +111,15 @@ public class Session {
 		Animation animation = go.GetComponent<Animation>();
 		if (animation != null) foreach (AnimationState state in animation) if (animation.IsPlaying(state.name)) parts.Add("playing " + state.name + " at " + state.time.ToString("0.00", CultureInfo.InvariantCulture));
 		foreach (AudioSource audio in go.GetComponents<AudioSource>()) if (audio.clip != null) parts.Add(audio.clip.name + (audio.isPlaying ? " playing" : " stopped") + (audio.mute ? " (muted)" : ""));
+		CommonScript common = go.GetComponent<CommonScript>();
+		if (common != null) parts.Add("killed " + common.enemiesKilled + " of " + common.totalEnemies + ", structures " + common.structuresDestroyed + " of " + common.totalStructures
+			+ ", credits collected " + common.coinsCollected + (common.paused ? ", paused" : "") + ", game time x" + common.gameTimeScale.ToString("0.##", CultureInfo.InvariantCulture));
+		PlayerScript player = go.GetComponentInChildren<PlayerScript>();
+		if (player != null) parts.Add("health " + Mathf.RoundToInt(player.health) + "/" + Mathf.RoundToInt(player.max_health) + ", shield " + Mathf.RoundToInt(player.shield) + "/" + Mathf.RoundToInt(player.max_shield));
+		EnemyScript enemy = go.GetComponent<EnemyScript>();
+		if (enemy != null) parts.Add("health " + enemy.getHealth());
+		DestructablePart part = go.GetComponent<DestructablePart>();
+		if (part != null) parts.Add("health " + Mathf.RoundToInt(part.health));
 		Camera camera = go.GetComponent<Camera>();
 		if (camera != null) parts.Add("fov " + camera.fieldOfView.ToString("0.0", CultureInfo.InvariantCulture));
 		return string.Join(", ", parts);

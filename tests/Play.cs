@@ -63,12 +63,20 @@ public class Play {
 		Run("click btn_play", "wait 1");
 		for (int i = 0; i < 10 && Find("DialogManager(Clone)") != null; i++)
 			Run(Find("DialogManager(Clone)/btn_back") != null ? "click DialogManager(Clone)/btn_back" : "click modal", "wait 0.7");
-		return this;
+		// The ship's flight in.
+		return Run("wait 0.6");
 	}
 
 	public static void Own(X.EquipItem item) {
 		ItemShopState[] states = (ItemShopState[])typeof(InventoryItem).GetField("shopStates", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(InventoryItem.equipToInventoryItems[item]);
 		states[0] |= ItemShopState.Purchased;
+	}
+
+	/// <summary>Holds the touch under a moving object (with absolute control) for some seconds.</summary>
+	public Play Follow(string path, float seconds) {
+		for (float t = 0; t < seconds && Find(path) != null; t += 0.2f)
+			Run("move " + At(Find(path).transform.position).Split(' ')[0] + " 300", "wait 0.2");
+		return this;
 	}
 
 	/// <summary>The pixel the main camera shows a world point at.</summary>
