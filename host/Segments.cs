@@ -91,7 +91,7 @@ public static class Segments {
 		GameObject root = Root("segment_3");
 		Checkpoint(root, 6000, 0.4f);
 		Checkpoint(root, 28000, 0);
-		Add<AsteroidGenerator>(Obj("asteroid_generator", root, 0, 0, 40000));
+		Add<AsteroidGenerator>(Obj("asteroid_generator", root, 0, 0, 30000));
 		Add<AsteroidParallaxGenerator>(Obj("asteroid_parallax", root, 0, -3000, 40000));
 		GameObject end = Obj("guns_off", root, 0, 0, 34000);
 		Add<gunManager>(end, g => g.active = false);
@@ -102,7 +102,7 @@ public static class Segments {
 	static void Checkpoint(GameObject root, float z, float delay) {
 		GameObject checkpoint = Obj("asteroid_checkpoint", root, 0, 0, z);
 		Obj("Cube", checkpoint);
-		Add<AsteroidCheckpoint>(checkpoint, c => { c.delay = delay; c.speed = 3; c.scale = 1.5f; c.angle = 0; c.variance = 20; });
+		Add<AsteroidCheckpoint>(checkpoint, c => { c.delay = delay; c.speed = 1.5f; c.scale = 0.9f; c.angle = 0; c.variance = 10; });
 	}
 
 	/// <summary>Level 5: the boss in its pit; the destroyed boss ends the level.</summary>

@@ -95,4 +95,175 @@ public class LevelTests {
 		Assert.True(Common.structuresDestroyed >= 2);
 		Assert.True(play.Logged("explode-building"));
 	}
+
+	[Fact]
+	public void InterceptorMineCruiserAndAsteroidFieldFightAndFall() {
+		Play play = new Play();
+		Play.Own(X.EquipItem.Minigun);
+		X.i.controlStyleSetting = X.ControlStyle.Absolute;
+		play.StartLevel(2);
+		Tough();
+		play.Run("wait 1.5", "touch 360 300");
+		for (int i = 0; i < 12 && !AnyActive(Pool.Instance.enemy_missiles_1); i++) play.Run("wait 0.5");
+		Assert.True(play.Logged("interceptor-doors"));
+		Assert.True(AnyActive(Pool.Instance.enemy_missiles_1));
+		play.Follow("body/cannon_L", 3).Follow("enemy_3_big(Clone)", 6);
+		Assert.Equal(1, Common.enemiesKilled);
+		Assert.True(play.Logged("explode-ship-big"));
+		play.Follow("enemy_4(Clone)", 3);
+		Assert.True(AnyActive(Pool.Instance.enemy_mines));
+		for (int i = 0; i < 25 && !Common.endOfRound; i++) play.Follow("enemy_4(Clone)", 1);
+		Assert.True(play.Logged("explode-mine") || play.Logged("explosions/default"));
+		Assert.Equal(2, Common.enemiesKilled);
+		Assert.True(Common.endOfRound);
+
+		play = new Play();
+		play.StartLevel(3);
+		Tough();
+		Assert.NotNull(Common.asteroidGenerator);
+		play.Run("touch 360 300", "wait 5");
+		Assert.True(Common.asteroidGenerator.delay > 0);
+		for (int i = 0; i < 15 && !Engine.AllObjects().Any(g => g.name == "debris" && g.activeInHierarchy); i++) play.Follow("asteroid_model", 1);
+		Assert.Contains(Engine.AllObjects(), g => g.name == "debris" && g.activeInHierarchy);
+	}
+
+	static void Destroy(DestructablePart part) { part.hit(part.health); }
+
+	[Fact]
+	public void TheBossIsFoughtPartByPartAndItsFallEndsTheLevel() {
+		Play play = new Play();
+		X.i.controlStyleSetting = X.ControlStyle.Absolute;
+		play.StartLevel(4);
+		Tough();
+		Animation hinge = play.Get<Animation>("hinge_0");
+		for (int i = 0; i < 20 && !hinge.isPlaying; i++) play.Run("wait 0.5");
+		Assert.True(hinge.isPlaying);
+		DestructablePart center = play.Get<DestructablePart>("boss/center");
+		play.Run("wait 2", "touch 360 300").Follow("boss/center", 2);
+		Assert.True(center.health < center.max_hp);
+		Assert.Null(play.Find("ring_part/flamethrower"));
+
+		Destroy(center);
+		play.Run("wait 1");
+		BossRingPartScript[] ring = Engine.AllObjects().Select(g => g.GetComponent<BossRingPartScript>()).Where(r => r != null).ToArray();
+		Assert.Equal(4, ring.Length);
+		foreach (BossRingPartScript part in ring) Destroy(part.transform.Find("flamethrower").GetComponent<DestructablePart>());
+		play.Run("wait 1");
+		Assert.All(ring, r => Assert.True(r.flamethrowerDestroyed));
+		Assert.Null(play.Find("ring_part/side_cannon"));
+
+		for (int i = 0; i < 40 && play.Find("ring_part/side_cannon") == null; i++) play.Run("wait 0.5");
+		foreach (BossRingPartScript part in ring) {
+			Destroy(part.transform.Find("side_cannon").GetComponent<DestructablePart>());
+			Destroy(part.transform.Find("burst_cannon").GetComponent<DestructablePart>());
+		}
+		play.Run("wait 1");
+		Assert.All(ring, r => Assert.True(r.bPhase2Destroyed));
+		play.Run("wait 10");
+		Destroy(play.Get<DestructablePart>("boss/center/cannon"));
+		play.Run("wait 12");
+		Assert.Equal("Success", play.Text("ResultScreen(Clone)/result"));
+	}
+
+	/// <summary>Flies the ship (absolute control) onto a pickup in the UI layer, until it is taken or gone.</summary>
+	static void Collect(Play play, string pickup, float seconds) {
+		for (float t = 0; t < seconds && play.Find(pickup) != null; t += 0.2f) {
+			Vector3 p = play.Find(pickup).transform.position;
+			play.Run("move " + (int)p.x + " " + (int)(p.y - 150), "wait 0.2");
+		}
+	}
+
+	[Fact]
+	public void CoinsFlyToTheShipAndRepairsRestoreHealth() {
+		Play play = new Play();
+		Play.Own(X.EquipItem.Magnet);
+		X.i.controlStyleSetting = X.ControlStyle.Absolute;
+		play.StartLevel(0);
+		PlayerScript ship = Common.playerScript;
+		ship.max_health = 1e6f;
+		ship.health = 1000;
+		play.Run("touch 360 300");
+		for (int i = 0; i < 20 && X.i.getCredits() == 400; i++) { play.Run("wait 0.5"); Collect(play, "coin_big(Clone)", 2); Collect(play, "coin(Clone)", 2); }
+		Assert.True(X.i.getCredits() > 400);
+		Assert.Equal(X.i.getCredits() - 400, Common.coinsCollected);
+		Assert.Equal("| " + X.i.getCredits(), play.Text("CreditsText(Clone)"));
+		// A formation's repair bonus, dropped just above the ship: the magnet brings it in.
+		float health = ship.health;
+		Common.addBonus(Common.camScript.playerPos + new Vector2(0, 120), BonusType.BONUS_HP);
+		play.Run("wait 1");
+		Assert.True(play.Logged("pickups/pickups-repair"));
+		Assert.True(ship.health > health);
+	}
+
+	[Fact]
+	public void ShotsTakeTheShieldThenHealthAndDeathShowsTheFailure() {
+		Play play = new Play();
+		Play.Own(X.EquipItem.Shields_Front);
+		play.StartLevel(0);
+		PlayerScript ship = Common.playerScript;
+		Assert.Equal(20, ship.max_shield);
+		for (int i = 0; i < 100 && ship.health == ship.max_health; i++) play.Run("wait 0.2");
+		Assert.True(ship.shield < 20);
+		Assert.True(ship.health < ship.max_health);
+		Assert.Contains(play.Find("glass").transform.Cast<Transform>(), crack => crack.gameObject.activeSelf);
+		for (int i = 0; i < 100 && play.Find("ResultScreen(Clone)") == null; i++) play.Run("wait 0.5");
+		play.Run("wait 4");
+		Assert.True(Common.gameOver);
+		Assert.Equal("Failed", play.Text("ResultScreen(Clone)/result"));
+		Assert.Equal("Retry", play.Text("btn_retry/ButtonGraphic/Text"));
+		Assert.Equal("Hangar", play.Text("btn_menu/ButtonGraphic/Text"));
+		Assert.Null(play.Find("btn_continue"));
+		play.Run("click btn_retry");
+		Assert.NotNull(play.Find("loading(Clone)"));
+		play.Run("wait 0.1");
+		Assert.Null(play.Find("loading(Clone)"));
+		Assert.False(CommonScript.Instance.gameOver);
+	}
+
+	[Fact]
+	public void LiftingPausesAndEscapeOpensTheGameMenu() {
+		Play play = new Play().StartLevel(0).Run("touch 360 300", "wait 0.5", "release", "wait 0.5");
+		Assert.True(Common.paused);
+		Assert.True(Time.timeScale < 0.2f);
+		Assert.NotNull(play.Find("GameMenu(Clone)"));
+		play.Run("touch 360 300", "wait 0.5");
+		Assert.False(Common.paused);
+
+		play.Run("key Escape", "wait 0.2");
+		Assert.True(Common.camScript.gameMenuOpened);
+		Assert.Equal(0, Common.gameTimeScale);
+		Assert.Equal("Back", play.Text("Settings_window(Clone)/btn_retry/ButtonGraphic/Text"));
+		Assert.Equal("Menu", play.Text("Settings_window(Clone)/btn_menu/ButtonGraphic/Text"));
+		Assert.Null(play.Find("Settings_window(Clone)/btn_back"));
+		play.Run("click Settings_window(Clone)/btn_retry", "wait 0.5");
+		Assert.False(Common.camScript.gameMenuOpened);
+		Assert.Null(play.Find("Settings_window(Clone)"));
+
+		play.Run("key Escape", "wait 0.2", "key Escape", "wait 0.2");
+		Assert.Null(play.Find("Settings_window(Clone)"));
+		play.Run("key Escape", "wait 0.2", "click Settings_window(Clone)/btn_menu");
+		Assert.NotNull(play.Find("loading(Clone)"));
+		play.Run("wait 0.1");
+		Assert.Equal("first_scene", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void AWonLevelShowsItsResultsRaisesTheLevelAndGoesBack() {
+		Play play = new Play().StartLevel(0).Run("touch 360 300");
+		for (int i = 0; i < 60 && play.Find("ResultScreen(Clone)") == null; i++) play.Run("wait 0.5");
+		play.Run("wait 5");
+		Assert.Equal("Success", play.Text("ResultScreen(Clone)/result"));
+		Assert.Equal("Level 1", play.Text("ResultScreen(Clone)/level"));
+		Assert.Equal(Common.enemiesKilled.ToString(), play.Text("enemies_killed/value"));
+		Assert.Equal(X.i.totalKills.ToString(), play.Text("enemies_killed_total/value"));
+		Assert.Equal("Continue", play.Text("btn_continue/ButtonGraphic/Text"));
+		Assert.Null(play.Find("btn_retry"));
+		Assert.Equal(1, X.i.Level);
+		X.i = null;
+		Assert.Equal(1, X.i.Level);
+		play.Run("release", "click btn_continue");
+		Assert.NotNull(play.Find("loading(Clone)"));
+		play.Run("wait 0.1");
+		Assert.Equal("first_scene", Application.loadedLevelName);
+	}
 }
