@@ -48,7 +48,7 @@ public static class Segments {
 		Add<GenerateBuilding>(Obj("building_" + type, root, x, 0, z), b => { b.type = type; b.gunDelay = 0.5f; });
 	}
 
-	/// <summary>Level 1: scouts and fighters and a depot; a win position ends it.</summary>
+	/// <summary>Level 1: scouts and fighters, a depot and a column of scouts; a win position ends it.</summary>
 	static GameObject Segment0(GameObject manager) {
 		GameObject root = Root("segment_0");
 		Wave(root, manager, 7000, 0, EnemyType.ENEMY_1, WaveType.F_1, 5, 0.5f, 1, BonusType.BONUS_CREDITS,
@@ -56,7 +56,11 @@ public static class Segments {
 		Building(root, BuildingType.DESTRUCTABLE, -1800, 12000);
 		Wave(root, manager, 16000, 0, EnemyType.ENEMY_2a, WaveType.F_2, 3, 0.6f, 2, BonusType.BONUS_HP,
 			G(WaveGesture.GUNS_ACTIVE, 0), G(WaveGesture.NEXT_STATE_POS_H, 0.7f), G(WaveGesture.SPIN, -90, GestureOption.RADIUS, 2));
-		Add<WinPosition>(Obj("win", root, 0, 0, 26000));
+		// A long column of scouts off to the side, for combos.
+		WaveScript column = Wave(root, manager, 19000, 1500, EnemyType.ENEMY_1, WaveType.F_6, 20, 0.3f, 6, BonusType.BONUS_CREDITS, G(WaveGesture.GUNS_UNACTIVE, 0));
+		column.lifeTime = LifeTime.OFF_SCREEN;
+		column.waveSpacing = 400;
+		Add<WinPosition>(Obj("win", root, 0, 0, 30000));
 		return root;
 	}
 

@@ -75,7 +75,7 @@ public class tk2dCamera : MonoBehaviour {}
 /// <summary>A pressable UI item: sends its method names, with itself, to sendMessageTarget.</summary>
 public class tk2dUIItem : MonoBehaviour {
 	public GameObject sendMessageTarget;
-	public string SendMessageOnDownMethodName = "", SendMessageOnUpMethodName = "", SendMessageOnClickMethodName = "", SendMessageOnReleaseMethodName = "";
+	public string SendMessageOnDownMethodName = "", SendMessageOnClickMethodName = "";
 	public object optionalData3;
 	public event Action OnClick;
 	public bool IsPressed { get; private set; }
@@ -89,8 +89,6 @@ public class tk2dUIItem : MonoBehaviour {
 	public void Release() {
 		if (!IsPressed) return;
 		IsPressed = false;
-		Send(SendMessageOnUpMethodName);
-		Send(SendMessageOnReleaseMethodName);
 		if (OnClick != null) OnClick();
 		Send(SendMessageOnClickMethodName);
 	}

@@ -342,8 +342,6 @@ public static class Input {
 	public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 	public static bool GetKeyDown(string name) { return keysDown.Any(k => k.ToString().ToLowerInvariant() == name); }
 	public static bool GetMouseButton(int button) { return button == 0 && pointerDown; }
-	public static bool GetMouseButtonDown(int button) { return button == 0 && pointerDown && !pointerWasDown; }
-	public static bool GetMouseButtonUp(int button) { return button == 0 && !pointerDown && pointerWasDown; }
 	public static int touchCount { get { return pointerDown || pointerWasDown ? 1 : 0; } }
 	public static Touch GetTouch(int i) {
 		if (i != 0 || touchCount == 0) throw new ArgumentException("Index out of bounds.");

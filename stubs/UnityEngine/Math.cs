@@ -8,10 +8,8 @@ public struct Vector2 {
 	public float x, y;
 	public Vector2(float x, float y) { this.x = x; this.y = y; }
 	public static Vector2 zero { get { return new Vector2(0, 0); } }
-	public static Vector2 one { get { return new Vector2(1, 1); } }
 	public float magnitude { get { return Mathf.Sqrt(x * x + y * y); } }
 	public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-	public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
 	public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
 	public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 	public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
@@ -39,15 +37,12 @@ public struct Vector3 {
 	public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 	public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 	public static Vector3 up { get { return new Vector3(0, 1, 0); } }
-	public static Vector3 down { get { return new Vector3(0, -1, 0); } }
 	public static Vector3 right { get { return new Vector3(1, 0, 0); } }
-	public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
 	public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
 	public static Vector3 back { get { return new Vector3(0, 0, -1); } }
 	public float magnitude { get { return Mathf.Sqrt(x * x + y * y + z * z); } }
 	public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 	public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-	public void Normalize() { this = normalized; }
 	public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 	public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 	public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
@@ -56,10 +51,6 @@ public struct Vector3 {
 	public static float Angle(Vector3 a, Vector3 b) {
 		float d = a.magnitude * b.magnitude;
 		return d < 1e-10f ? 0 : Mathf.Acos(Mathf.Clamp(Dot(a, b) / d, -1, 1)) * Mathf.Rad2Deg;
-	}
-	public static Vector3 MoveTowards(Vector3 a, Vector3 b, float maxDelta) {
-		Vector3 d = b - a; float m = d.magnitude;
-		return m <= maxDelta || m < 1e-6f ? b : a + d / m * maxDelta;
 	}
 	public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 	public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
@@ -72,11 +63,6 @@ public struct Vector3 {
 	public override bool Equals(object o) { return o is Vector3 && this == (Vector3)o; }
 	public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() << 2 ^ z.GetHashCode() >> 2; }
 	public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
-}
-
-public struct Vector4 {
-	public float x, y, z, w;
-	public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 }
 
 public struct Quaternion {
@@ -111,9 +97,6 @@ public struct Quaternion {
 	static float Degrees(float a) { a = Mathf.Repeat(a, 360); return a > 359.9995f ? 0 : a; }
 	public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 	public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
-	public static float Angle(Quaternion a, Quaternion b) {
-		return Mathf.Acos(Mathf.Min(Mathf.Abs(Dot(a, b)), 1)) * 2 * Mathf.Rad2Deg;
-	}
 	public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 	public static Quaternion LookRotation(Vector3 forward, Vector3 up) {
 		Vector3 f = forward.normalized;
@@ -147,7 +130,6 @@ public struct Quaternion {
 		float th = Mathf.Acos(d), s = Mathf.Sin(th), wa = Mathf.Sin((1 - t) * th) / s, wb = Mathf.Sin(t * th) / s;
 		return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
 	}
-	public static Quaternion Lerp(Quaternion a, Quaternion b, float t) { return Slerp(a, b, t); }
 	internal Quaternion Normalized() {
 		float m = Mathf.Sqrt(x * x + y * y + z * z + w * w);
 		return m < 1e-10f ? identity : new Quaternion(x / m, y / m, z / m, w / m);
@@ -181,15 +163,10 @@ public struct Color {
 	public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 	public Color(float r, float g, float b) : this(r, g, b, 1) {}
 	public static Color white { get { return new Color(1, 1, 1, 1); } }
-	public static Color black { get { return new Color(0, 0, 0, 1); } }
 	public static Color red { get { return new Color(1, 0, 0, 1); } }
 	public static Color green { get { return new Color(0, 1, 0, 1); } }
-	public static Color blue { get { return new Color(0, 0, 1, 1); } }
 	public static Color yellow { get { return new Color(1, 0.92f, 0.016f, 1); } }
 	public static Color cyan { get { return new Color(0, 1, 1, 1); } }
-	public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
-	public static Color grey { get { return gray; } }
-	public static Color clear { get { return new Color(0, 0, 0, 0); } }
 	public static Color Lerp(Color a, Color b, float t) {
 		t = Mathf.Clamp01(t);
 		return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
@@ -208,11 +185,6 @@ public struct Color {
 public struct Rect {
 	public float x, y, width, height;
 	public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-	public float xMin { get { return x; } }
-	public float yMin { get { return y; } }
-	public float xMax { get { return x + width; } }
-	public float yMax { get { return y + height; } }
-	public bool Contains(Vector2 p) { return p.x >= x && p.x < xMax && p.y >= y && p.y < yMax; }
 	public override string ToString() { return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
 }
 
@@ -261,11 +233,8 @@ public static class Mathf {
 	public static int Min(int a, int b) { return a < b ? a : b; }
 	public static float Max(float a, float b) { return a > b ? a : b; }
 	public static int Max(int a, int b) { return a > b ? a : b; }
-	public static float Sign(float f) { return f >= 0 ? 1 : -1; }
 	public static float Floor(float f) { return (float)Math.Floor(f); }
-	public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 	public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
-	public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 	public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
 	public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
 	public static float Clamp01(float v) { return Clamp(v, 0, 1); }
@@ -299,7 +268,6 @@ public static class Mathf {
 public static class Random {
 	static System.Random rng = new System.Random(1);
 	public static int seed { set { rng = new System.Random(value); } }
-	public static float value { get { return (float)rng.NextDouble(); } }
 	public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
 	public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 }

@@ -152,7 +152,6 @@ public class GameObject : Object {
 	public void SampleAnimation(AnimationClip clip, float time) {}
 
 	/// <summary>Calls the named method, public or not, on every component, with one argument or none.</summary>
-	public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
 	public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
 	public void SendMessage(string method, object value, SendMessageOptions options) {
 		bool received = false;
@@ -224,9 +223,6 @@ public class Component : Object {
 	public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
 	public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(false); }
 	public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
-	public void SendMessage(string method) { owner.SendMessage(method); }
-	public void SendMessage(string method, object value) { owner.SendMessage(method, value); }
-	public void SendMessage(string method, object value, SendMessageOptions options) { owner.SendMessage(method, value, options); }
 
 	public Renderer renderer { get { return owner.renderer; } }
 	public Collider collider { get { return owner.collider; } }
@@ -312,7 +308,6 @@ public class MonoBehaviour : Behaviour {
 	public void StopAllCoroutines() {
 		foreach (Coroutine co in coroutines) co.done = true;
 	}
-	public static void print(object message) { Debug.Log(message); }
 
 	internal override void OnObjectDeactivated() {
 		base.OnObjectDeactivated();

@@ -50,15 +50,11 @@ public class Rigidbody : Component {
 
 public class Collision {
 	public Collider collider { get; internal set; }
-	public GameObject gameObject { get { return collider.gameObject; } }
-	public Transform transform { get { return collider.transform; } }
 }
 
 public struct RaycastHit {
 	public Vector3 point { get; internal set; }
-	public float distance { get; internal set; }
 	public Collider collider { get; internal set; }
-	public Transform transform { get { return collider.transform; } }
 }
 
 public static class Physics {
@@ -76,7 +72,7 @@ public static class Physics {
 			if (!Intersect(c, ray, out t) || t > best) continue;
 			best = t;
 			found = true;
-			hit = new RaycastHit { point = ray.GetPoint(t), distance = t, collider = c };
+			hit = new RaycastHit { point = ray.GetPoint(t), collider = c };
 		}
 		return found;
 	}

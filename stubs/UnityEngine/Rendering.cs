@@ -111,7 +111,7 @@ public class ParticleEmitter : Component {
 
 public class GUITexture : Behaviour {
 	public Texture texture;
-	public Color color = Color.gray;
+	public Color color = new Color(0.5f, 0.5f, 0.5f, 1);
 	public Rect pixelInset;
 }
 }

@@ -77,7 +77,6 @@ public class Transform : Component, IEnumerable {
 		return new Vector3(v.x / localScale.x, v.y / localScale.y, v.z / localScale.z);
 	}
 	public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-	public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 	public void Translate(Vector3 v) { Translate(v, Space.Self); }
 	public void Translate(Vector3 v, Space space) { position += space == Space.Self ? TransformDirection(v) : v; }
