@@ -81,6 +81,27 @@ public static class Build {
 		return Add<tk2dUIToggleButton>(go, t => { t.uiItem = item; t.sendMessageTarget = target; t.SendMessageOnToggleMethodName = method; });
 	}
 
+	/// <summary>A vertical scrollbar h high: its "Background" and the "ThumbStartPos/ThumbButton" it measures from.</summary>
+	public static tk2dUIScrollbar Scrollbar(GameObject area, float x, float h) {
+		GameObject scrollbar = Obj("scrollbar", area, x, 0, 0);
+		Box(scrollbar, 20, h);
+		Sliced(scrollbar, "Background", "scrollbar_bg", 20, h);
+		Box(Obj("ThumbButton", Obj("ThumbStartPos", scrollbar, 0, h / 2 - 20, 0)), 20, 60);
+		return Add<tk2dUIScrollbar>(scrollbar, s => s.scrollBarLength = h - 40);
+	}
+
+	/// <summary>A window's "ScrollableArea_Vertical": its "Content", "Masks/TopMask" and "Masks/BottomMask", "Background" and scrollbar.</summary>
+	public static tk2dUIScrollableArea ScrollArea(GameObject window, float w, float h) {
+		GameObject area = Obj("ScrollableArea_Vertical", window, 0, 0, -1);
+		GameObject content = Obj("Content", area);
+		GameObject masks = Obj("Masks", area);
+		Obj("TopMask", masks, 0, h / 2, 0);
+		Obj("BottomMask", masks, 0, -h / 2, 0);
+		Sliced(area, "Background", "window_bg", w, h);
+		tk2dUIScrollbar bar = Scrollbar(area, w / 2 + 5, h);
+		return Add<tk2dUIScrollableArea>(area, s => { s.contentContainer = content; s.scrollBar = bar; });
+	}
+
 	/// <summary>A clip of that length with (time, function, argument) events; argument a string, a float or null.</summary>
 	public static AnimationClip Clip(string name, float length, params object[] events) {
 		AnimationClip clip = new AnimationClip { name = name, length = length };

@@ -158,11 +158,7 @@ public static class Hangar {
 			GameObject c = Obj(name, area, -800, 0, 0);
 			if (name == "Content_1") content1 = c;
 		}
-		GameObject scrollbar = Obj("scrollbar", area, 345, 0, 0);
-		Box(scrollbar, 20, 600);
-		Sliced(scrollbar, "Background", "scrollbar_bg", 20, 600);
-		Box(Obj("ThumbButton", Obj("ThumbStartPos", scrollbar, 0, 280, 0)), 20, 60);
-		tk2dUIScrollbar bar = Add<tk2dUIScrollbar>(scrollbar, s => s.scrollBarLength = 560);
+		tk2dUIScrollbar bar = Scrollbar(area, 345, 600);
 		Add<tk2dUIScrollableArea>(area, s => { s.contentContainer = content1; s.scrollBar = bar; });
 		Add<ScrollContent>(area);
 		Add<tk2dUIMask>(Obj("TopMask", menu, 360, 720, -3));
@@ -232,21 +228,10 @@ public static class Hangar {
 	static GameObject TextWindowPrefab() {
 		GameObject window = new GameObject("TextWindow");
 		Box(window, 500, 500);
-		GameObject area = Obj("ScrollableArea_Vertical", window, 0, 0, -1);
+		GameObject area = ScrollArea(window, 500, 400).gameObject;
 		Button("btn_back", window, area, "closeWindow", 0, -200);
 		Box(area, 480, 400);
-		GameObject content = Obj("Content", area);
-		Text(content, "text", 0, 0);
-		GameObject masks = Obj("Masks", area);
-		Obj("TopMask", masks, 0, 200, 0);
-		Obj("BottomMask", masks, 0, -200, 0);
-		Sliced(area, "Background", "window_bg", 500, 500);
-		GameObject scrollbar = Obj("scrollbar", area, 245, 0, 0);
-		Box(scrollbar, 20, 400);
-		Sliced(scrollbar, "Background", "scrollbar_bg", 20, 400);
-		Box(Obj("ThumbButton", Obj("ThumbStartPos", scrollbar, 0, 180, 0)), 20, 60);
-		tk2dUIScrollbar bar = Add<tk2dUIScrollbar>(scrollbar);
-		Add<tk2dUIScrollableArea>(area, s => { s.contentContainer = content; s.scrollBar = bar; });
+		Text(area.transform.Find("Content").gameObject, "text", 0, 0);
 		Add<TextWindow>(area);
 		return window;
 	}

@@ -149,18 +149,7 @@ public static class Level {
 		Box(window, 600, 800);
 		DialogManager manager = Add<DialogManager>(window);
 		manager.closeButton = Button("btn_back", window, window, "closeWindow", 0, -350);
-		GameObject area = Obj("ScrollableArea_Vertical", window, 0, 0, -1);
-		manager.scrollContent = Obj("Content", area);
-		GameObject masks = Obj("Masks", area);
-		Obj("TopMask", masks, 0, 350, 0);
-		Obj("BottomMask", masks, 0, -350, 0);
-		Sliced(area, "Background", "window_bg", 600, 800);
-		GameObject scrollbar = Obj("scrollbar", area, 305, 0, 0);
-		Box(scrollbar, 20, 700);
-		Sliced(scrollbar, "Background", "scrollbar_bg", 20, 700);
-		Box(Obj("ThumbButton", Obj("ThumbStartPos", scrollbar, 0, 330, 0)), 20, 60);
-		tk2dUIScrollbar bar = Add<tk2dUIScrollbar>(scrollbar);
-		Add<tk2dUIScrollableArea>(area, s => { s.contentContainer = manager.scrollContent; s.scrollBar = bar; });
+		manager.scrollContent = ScrollArea(window, 600, 700).transform.Find("Content").gameObject;
 		// The whole screen behind the window: a tap shows the next line.
 		GameObject modal = Obj("modal", window, 0, 0, 5);
 		Box(modal, 4000, 4000);

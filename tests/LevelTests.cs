@@ -8,6 +8,16 @@ public class LevelTests {
 	/// <summary>A ship that lives through a whole test.</summary>
 	static void Tough() { Common.playerScript.max_health = Common.playerScript.health = 1e6f; }
 
+	/// <summary>The level played with absolute control by a lasting ship with the minigun beside its plasma gun.</summary>
+	static Play Armed(int level) {
+		Play play = new Play();
+		Play.Own(X.EquipItem.Minigun);
+		X.i.controlStyleSetting = X.ControlStyle.Absolute;
+		play.StartLevel(level);
+		Tough();
+		return play;
+	}
+
 	static bool AnyActive(GameObject[] pool) { return pool != null && pool.Any(g => g.activeInHierarchy); }
 
 	[Fact]
@@ -81,11 +91,7 @@ public class LevelTests {
 
 	[Fact]
 	public void BuildingsAndTheCannonFireAndAreDestroyed() {
-		Play play = new Play();
-		Play.Own(X.EquipItem.Minigun);
-		X.i.controlStyleSetting = X.ControlStyle.Absolute;
-		play.StartLevel(1);
-		Tough();
+		Play play = Armed(1);
 		Assert.Equal(5, Common.totalStructures);
 		play.Run("touch 360 300").Follow("radial_tower(Clone)", 5);
 		Assert.True(play.Logged("shoot/shoot-enemy"));
@@ -98,11 +104,7 @@ public class LevelTests {
 
 	[Fact]
 	public void InterceptorMineCruiserAndAsteroidFieldFightAndFall() {
-		Play play = new Play();
-		Play.Own(X.EquipItem.Minigun);
-		X.i.controlStyleSetting = X.ControlStyle.Absolute;
-		play.StartLevel(2);
-		Tough();
+		Play play = Armed(2);
 		play.Run("wait 1.5", "touch 360 300");
 		for (int i = 0; i < 12 && !AnyActive(Pool.Instance.enemy_missiles_1); i++) play.Run("wait 0.5");
 		Assert.True(play.Logged("interceptor-doors"));
