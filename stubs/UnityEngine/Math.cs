@@ -94,7 +94,7 @@ public struct Quaternion {
 		}
 		set { this = Euler(value); }
 	}
-	static float Degrees(float a) { a = Mathf.Repeat(a, 360); return a > 359.9995f ? 0 : a; }
+	static float Degrees(float a) { a = Mathf.Repeat(a, 360); return a > 359.95f ? 0 : a; }
 	public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 	public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 	public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
