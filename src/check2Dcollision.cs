@@ -62,10 +62,10 @@ public class check2Dcollision : MonoBehaviour {
 			return;
 		}
 		for (int i = 0; i < shots.Length; i++) {
-			if (!shotScripts[i].active || !isInside(shotScripts[i]._transform.position, center, halfSize)) {
+			Vector3 hitPosition = shotScripts[i]._transform.position;
+			if (!shotScripts[i].active || !isInside(hitPosition, center, halfSize)) {
 				continue;
 			}
-			Vector3 hitPosition = shotScripts[i]._transform.position;
 			shots[i].SetActive(false);
 			shotScripts[i].active = false;
 			_cmn.addExplosion(hitPosition, 1, ExplosionType.SHOT);

@@ -61,7 +61,7 @@ public static class Engine {
 		Input.BeginFrame();
 		StartNewBehaviours();
 		Physics.Step(Time.deltaTime);
-		foreach (MonoBehaviour b in LiveBehaviours()) if (b.started && b.enabled && !b.IsDestroyed && b.gameObject.activeInHierarchy) CallMessage(b, "Update", null);
+		Broadcast("Update");
 		foreach (MonoBehaviour b in LiveBehaviours()) {
 			foreach (Coroutine co in b.coroutines.ToArray()) {
 				if (b.IsDestroyed || !b.gameObject.activeInHierarchy) break;
@@ -73,9 +73,14 @@ public static class Engine {
 			if (c is Animation) ((Animation)c).Advance(Time.deltaTime);
 			else if (c is Animator) ((Animator)c).Advance(Time.deltaTime);
 		}
-		foreach (MonoBehaviour b in LiveBehaviours()) if (b.started && b.enabled && !b.IsDestroyed && b.gameObject.activeInHierarchy) CallMessage(b, "LateUpdate", null);
+		Broadcast("LateUpdate");
 		DestroyDue();
 		LoadPendingLevel();
+	}
+
+	/// <summary>Sends the message to every started, enabled behaviour still on an active object.</summary>
+	static void Broadcast(string message) {
+		foreach (MonoBehaviour b in LiveBehaviours()) if (b.started && b.enabled && !b.IsDestroyed && b.gameObject.activeInHierarchy) CallMessage(b, message, null);
 	}
 
 	/// <summary>The end of a frame (or of a scene load): what Destroy asked for goes now.</summary>
@@ -99,12 +104,11 @@ public static class Engine {
 		}
 	}
 
+	/// <summary>The components of active objects; inactive roots (the pools) are not walked.</summary>
 	internal static List<Component> LiveComponents() {
 		List<GameObject> all = new List<GameObject>();
 		foreach (GameObject root in roots.ToArray()) if (root.activeInHierarchy) root.transform.CollectTree(all);
-		List<Component> list = new List<Component>();
-		foreach (GameObject g in all) if (g.activeInHierarchy) list.AddRange(g.components);
-		return list;
+		return all.Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToList();
 	}
 	static List<MonoBehaviour> LiveBehaviours() { return LiveComponents().OfType<MonoBehaviour>().ToList(); }
 

@@ -66,7 +66,7 @@ public static class Physics {
 		hit = new RaycastHit();
 		float best = distance;
 		bool found = false;
-		foreach (Collider c in Colliders()) {
+		foreach (Collider c in Colliders(Engine.LiveComponents())) {
 			if ((layerMask & 1 << c.gameObject.layer) == 0) continue;
 			float t;
 			if (!Intersect(c, ray, out t) || t > best) continue;
@@ -77,7 +77,7 @@ public static class Physics {
 		return found;
 	}
 
-	static List<Collider> Colliders() { return Engine.LiveComponents().OfType<Collider>().Where(c => c.Works).ToList(); }
+	static List<Collider> Colliders(List<Component> live) { return live.OfType<Collider>().Where(c => c.Works).ToList(); }
 
 	static bool Intersect(Collider c, Ray ray, out float t) {
 		Transform tr = c.transform;
@@ -99,8 +99,9 @@ public static class Physics {
 
 	/// <summary>Moves the non-kinematic rigidbodies, then sends contact messages for boxes that meet.</summary>
 	internal static void Step(float dt) {
-		List<Collider> colliders = Colliders();
-		foreach (Rigidbody rb in Engine.LiveComponents().OfType<Rigidbody>()) {
+		List<Component> live = Engine.LiveComponents();
+		List<Collider> colliders = Colliders(live);
+		foreach (Rigidbody rb in live.OfType<Rigidbody>()) {
 			if (rb.isKinematic) continue;
 			if (rb.useGravity) rb.velocity += gravity * dt;
 			rb.transform.position += rb.velocity * dt;
@@ -108,11 +109,13 @@ public static class Physics {
 			if (angle > 0) rb.transform.rotation = Quaternion.AngleAxis(angle, rb.angularVelocity) * rb.transform.rotation;
 		}
 		HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
-		Dictionary<Collider, Bounds> boxes = colliders.ToDictionary(c => c, c => c.bounds);
-		List<Collider> moving = colliders.Where(c => BodyOf(c) != null).ToList();
+		Dictionary<Collider, Rigidbody> bodies = colliders.ToDictionary(c => c, BodyOf);
+		List<Collider> moving = colliders.Where(c => bodies[c] != null).ToList();
+		// Boxes are measured only when something moves that could meet them.
+		Dictionary<Collider, Bounds> boxes = moving.Count == 0 ? null : colliders.ToDictionary(c => c, c => c.bounds);
 		foreach (Collider a in moving) {
 			foreach (Collider b in colliders) {
-				Rigidbody ra = BodyOf(a), rb = BodyOf(b);
+				Rigidbody ra = bodies[a], rb = bodies[b];
 				if (ra == rb || rb != null && moving.IndexOf(b) < moving.IndexOf(a) || !ra.detectCollisions || rb != null && !rb.detectCollisions) continue;
 				if (!boxes[a].Intersects(boxes[b])) continue;
 				KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(a, b);
