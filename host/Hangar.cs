@@ -181,7 +181,7 @@ public static class Hangar {
 		script.speedUpText = stats[1].transform.Find("value_up").GetComponent<tk2dTextMesh>();
 		script.armorUpText = stats[2].transform.Find("value_up").GetComponent<tk2dTextMesh>();
 		script.overallValuesGO = Obj("overall_values", menu);
-		script.tutorial2AnimSprite = Add<tk2dSlicedSprite>(Obj("tutorial_area", menu, 360, 420, -4), s => s.dimensions = new Vector2(660, 600));
+		script.tutorial2AnimSprite = Add<tk2dSlicedSprite>(Obj("tutorial_area", menu, 360, 420, -4), s => { s.dimensions = new Vector2(660, 600); s.color = new Color(0, 0, 0, 0); });
 
 		GameObject credits = Obj("btn_credit_purchase_parent", shop, 560, 1220, -2);
 		Sliced(Obj("parent", credits), "ButtonGraphic", "button", 240, 80);

@@ -118,7 +118,7 @@ public static class Pieces {
 		GameObject[] guns = new GameObject[2];
 		int i = 0;
 		foreach (string side in new[] { "cannon_L", "cannon_R" }) {
-			GameObject cannon = Model(side, body, i == 0 ? -300 : 300, 0, 0);
+			GameObject cannon = Model(side, body, i == 0 ? -1300 : 1300, 0, 0);
 			Add<DestructablePart>(cannon, d => { d.health = 600; d.creditsDrop = 10; d.explosionSound = "explosions/explode-ship-small"; });
 			Add<check2Dcollision>(cannon, c => c.colliderBounds = new Vector2(50, 50));
 			EnemyGun gun = Gun(cannon, "enemy_gun", ShotType.ENEMY_HOMING_MISSILE, true, 1f, 6f, 180);

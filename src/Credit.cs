@@ -143,9 +143,9 @@ public class Credit : MonoBehaviour {
 				
 				
 				// Pull is proportional to how far inside activeDistance the coin is, so it
-				// accelerates as it nears the player; at end of round the pull can push it outward
-				// when distance exceeds activeDistance.
-				_Transform.position = new Vector3(_Transform.position.x - normVec.x * scaledDelta * (activeDistance - distance) * magnetSpeed, _Transform.position.y - normVec.y  * scaledDelta * (activeDistance - distance) * magnetSpeed,  _Transform.position.z);
+				// accelerates as it nears the player; at end of round it is proportional to the
+				// distance, so every coin left comes in.
+				_Transform.position = new Vector3(_Transform.position.x - normVec.x * scaledDelta * (_cmn.endOfRound ? distance : activeDistance - distance) * magnetSpeed, _Transform.position.y - normVec.y  * scaledDelta * (_cmn.endOfRound ? distance : activeDistance - distance) * magnetSpeed,  _Transform.position.z);
 				
 				
 			} else {

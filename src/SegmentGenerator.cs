@@ -44,9 +44,10 @@ public class SegmentGenerator : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// How far the level moves this frame.
+	/// How far the level moves this frame: CommonScript.speed scaled by game time and by
+	/// Time.timeScale, which the pause lowers, so the level slows as the rest does.
 	/// </summary>
 	public static float scrollStep(CommonScript common) {
-		return common.speed * common.gameTimeScale;
+		return common.speed * common.gameTimeScale * Time.timeScale;
 	}
 }

@@ -102,7 +102,11 @@ public class HangarTests {
 		X.i.Level = 1;
 		play.Run("click btn_shop", "wait 1");
 		Assert.Equal("Shop tutorial 2.1.", play.Text("TextWindow(Clone)/ScrollableArea_Vertical/Content/text"));
-		play.Run("click TextWindow(Clone)/btn_back", "key Escape", "wait 1");
+		// The tutorial area pulses five times, then takes back its colour.
+		play.Run("click TextWindow(Clone)/btn_back", "wait 11");
+		Assert.Equal(6, play.Log.Count(l => l.Contains("tutorial-pulse")));
+		Assert.Equal(new Color(0, 0, 0, 0), play.Get<tk2dSlicedSprite>("tutorial_area").color);
+		play.Run("key Escape", "wait 1");
 
 		X.i.Level = 2;
 		play.Run("click btn_shop", "wait 1");

@@ -109,10 +109,13 @@ public class LevelTests {
 		for (int i = 0; i < 12 && !AnyActive(Pool.Instance.enemy_missiles_1); i++) play.Run("wait 0.5");
 		Assert.True(play.Logged("interceptor-doors"));
 		Assert.True(AnyActive(Pool.Instance.enemy_missiles_1));
-		play.Follow("body/cannon_L", 3).Follow("enemy_3_big(Clone)", 6);
+		// A cannon in the line of fire is shot off while the body lives.
+		Assert.True(play.Get<interceptor>("enemy_3_big(Clone)").gunLeftDestructable.health <= 0);
+		Assert.Equal(0, Common.enemiesKilled);
+		play.Follow("enemy_3_big(Clone)", 6);
 		Assert.Equal(1, Common.enemiesKilled);
 		Assert.True(play.Logged("explode-ship-big"));
-		play.Follow("enemy_4(Clone)", 3);
+		for (int i = 0; i < 12 && !AnyActive(Pool.Instance.enemy_mines); i++) play.Run("wait 0.25").Follow("enemy_4(Clone)", 0.25f);
 		Assert.True(AnyActive(Pool.Instance.enemy_mines));
 		for (int i = 0; i < 25 && !Common.endOfRound; i++) play.Follow("enemy_4(Clone)", 1);
 		Assert.True(play.Logged("explode-mine") || play.Logged("explosions/default"));
@@ -195,6 +198,16 @@ public class LevelTests {
 		play.Run("wait 1");
 		Assert.True(play.Logged("pickups/pickups-repair"));
 		Assert.True(ship.health > health);
+		// At the level's end a coin left far off comes in too.
+		play.Run("move 360 300", "wait 1");
+		int collected = Common.coinsCollected;
+		Vector2 far = Common.camScript.playerPos + new Vector2(0, 700);
+		GameObject coin = Pool.Instance.addCreditFromPool(new Vector3(far.x, far.y, 4), CreditType.CREDIT, Vector2.zero);
+		Common.EndRound();
+		play.Run("wait 2");
+		Assert.False(coin.activeSelf);
+		Assert.True(coin.transform.position.y < Screen.height);
+		Assert.True(Common.coinsCollected > collected);
 	}
 
 	[Fact]
@@ -224,9 +237,18 @@ public class LevelTests {
 
 	[Fact]
 	public void LiftingPausesAndEscapeOpensTheGameMenu() {
-		Play play = new Play().StartLevel(0).Run("touch 360 300", "wait 0.5", "release", "wait 0.5");
+		Play play = new Play().StartLevel(0).Run("touch 360 300", "wait 0.5");
+		Transform level = play.Find("segment_0(Clone)").transform;
+		float z = level.position.z;
+		play.Run("wait 0.5");
+		float flying = z - level.position.z;
+		play.Run("release", "wait 0.5");
 		Assert.True(Common.paused);
 		Assert.True(Time.timeScale < 0.2f);
+		// The level slows with the rest.
+		z = level.position.z;
+		play.Run("wait 0.5");
+		Assert.True(z - level.position.z < flying / 5);
 		Assert.NotNull(play.Find("GameMenu(Clone)"));
 		play.Run("touch 360 300", "wait 0.5");
 		Assert.False(Common.paused);

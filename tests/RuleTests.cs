@@ -9,11 +9,11 @@ public class RuleTests {
 		play.Run("click btn_settings", "wait 0.5", "click Settings_window(Clone)/music", "click Settings_window(Clone)/btn_back");
 		play.StartLevel(0).Run("touch 360 300");
 		for (int i = 0; i < 60 && X.i.Level == 0; i++) play.Run("wait 0.5");
-		int kills = X.i.totalKills;
+		int kills = X.i.totalKills, credits = X.i.getCredits();
 		Assert.True(kills > 0);
 
 		new Play(play.Data);
-		Assert.Equal(140, X.i.getCredits());
+		Assert.Equal(credits, X.i.getCredits());
 		Assert.Equal(1, X.i.Level);
 		Assert.Equal(kills, X.i.totalKills);
 		Assert.Equal(X.Setting.Off, X.i.musicSetting);
