@@ -123,7 +123,7 @@ public class BossScript : MonoBehaviour
       // Only the yaw is eased towards the player, at a blend of twice the scaled delta each frame.
       // Pitch is dropped and roll is pinned to 180 so the cannon stays upside down with the
       // flipped boss.
-      centerBottomGun.transform.rotation = Quaternion.Euler(0, Mathf.Lerp(oldRotation.y, centerBottomGun.transform.eulerAngles.y, _cmn.scaledDelta * 2), 180);
+      centerBottomGun.transform.rotation = Quaternion.Euler(0, Mathf.LerpAngle(oldRotation.y, centerBottomGun.transform.eulerAngles.y, _cmn.scaledDelta * 2), 180);
     }
     // The center can die in either phase. Both center guns go off once, guarded by
     // centerDestroyed.
@@ -159,8 +159,7 @@ public class BossScript : MonoBehaviour
     }
 
 
-    // phase2 sets bPhase2 only after waiting out an open menu. Until then this condition stays
-    // true and a new phase2 coroutine starts every frame.
+    // phase2 sets bPhase2 at once, so one phase2 coroutine starts even while the menu is open.
     if (ringDestroyed && centerDestroyed && !bPhase2)
     {
       StartCoroutine(phase2());
@@ -332,11 +331,11 @@ public class BossScript : MonoBehaviour
   /// </summary>
   public IEnumerator phase2()
   {
+    bPhase2 = true;
     while (_cmn.camScript.gameMenuOpened)
     {
       yield return new WaitForSeconds(.1f);
     }
-    bPhase2 = true;
     centerGun.SetActive(false);
     yield return new WaitForSeconds(2f);
     float time = 0;

@@ -79,8 +79,10 @@ public class CannonScript_1 : MonoBehaviour, IDamageable<float>
   void OnEnable()
   {
     _active = false;
-    // Health is reset on every enable, and so is the firing flag. The activation flag is not
-    // reset.
+    // Health is reset on every enable, and so are the firing, activation and destroyed flags, so
+    // the cannon activates and fires again.
+    active = false;
+    destroyed = false;
     health = _cmn.getScaledValue(PlayerData.BurstHP,PlayerData.healthScaleStart,PlayerData.healthScalePercentage);
     if (collisionScript)
     {
@@ -139,7 +141,7 @@ public class CannonScript_1 : MonoBehaviour, IDamageable<float>
         }
         else
         {
-          look_direction = gameObject.transform.FindChild("cannon_tower").gameObject;
+          tower = gameObject.transform.FindChild("cannon_tower").gameObject;
         }
         deltaTime += scaledDelta;
       }

@@ -393,25 +393,16 @@ public class CommonScript : MonoBehaviour, DialogManagerDelegate, ResultScreenDe
 		if(X.i.Level+1 < _level)
 			return _val;
 		
-		// The scale grows linearly from PlayerData.damageScaleStart, not from _level; _level only
-		// decides whether scaling applies at all. Example: value 100, percentage 10, Level 4,
-		// damageScaleStart 2 gives 100 * (1 + 0.1 * 4) = 140.
-		return _val * ( 1+(_percentage)/100 * (X.i.Level+2 - PlayerData.damageScaleStart));
+		// The scale grows linearly from _level. Example: value 100, percentage 10, Level 4,
+		// _level 2 gives 100 * (1 + 0.1 * 4) = 140.
+		return _val * ( 1+(_percentage)/100 * (X.i.Level+2 - _level));
 	}
 	
 	public int getRandomCoinCount(int _min, int _max) {
 		
-		// Both bounds are scaled, then truncated to int; Random.Range with ints excludes the upper
-		// bound, so the max itself is never returned.
-		return UnityEngine.Random.Range((int)
-		getScaledValue(
-		_min, 
-		PlayerData.coinScaleStart, 
-		PlayerData.coinScalePercentage), 
-		(int)getScaledValue(
-		_max, 
-		PlayerData.coinScaleStart, 
-		PlayerData.coinScalePercentage));
+		// The bounds come from getCoinInterval, already scaled by level; Random.Range with ints
+		// excludes the upper bound, so the max itself is never returned.
+		return UnityEngine.Random.Range(_min, _max);
 	}
 		
 	private void loadSounds() {
@@ -475,9 +466,9 @@ public class CommonScript : MonoBehaviour, DialogManagerDelegate, ResultScreenDe
 			speed = Mathf.Lerp(speed, this.targetSpeed * 0.02f, Time.deltaTime);
 		}
 		
-		// 1500 is the base distance per unit of scaled time; gameSpeed and playerSpeed apply the
-		// time scale a second time on top of scaledDelta.
-		referSpeed = 1500f * scaledDelta;
+		// 1500 is the base distance per second; gameSpeed and playerSpeed apply their own time
+		// scale to it.
+		referSpeed = 1500f * dTime;
 		gameSpeed = referSpeed *  gameTimeScale;
 		playerSpeed = referSpeed * playerTimeScale;
 		
@@ -622,9 +613,11 @@ public class CommonScript : MonoBehaviour, DialogManagerDelegate, ResultScreenDe
 			}
 			
 			if(child.childCount > 0) {
-				// The result of the recursive call is discarded, so only direct children are
-				// matched; without a match the result is transparent black.
-				getModelColor(child.gameObject);
+				// Nested children are searched too; without a match the result is transparent black.
+				Color nestedColor = getModelColor(child.gameObject);
+				if(nestedColor != new Color(0,0,0,0)) {
+					return nestedColor;
+				}
 			}
 		}
 		
@@ -797,9 +790,7 @@ public class CommonScript : MonoBehaviour, DialogManagerDelegate, ResultScreenDe
 				}
 			}
 			if(child.childCount > 0) {
-				// Deeper levels go through changeToMobileDiffuse, not this method, so nested
-				// children get Mobile/Diffuse and also accept the Diffuse shader.
-				changeToMobileDiffuse(child.gameObject, _color);
+				changeToDiffuse(child.gameObject, _color);
 			}
 		}
 	}	
@@ -982,10 +973,11 @@ public class CommonScript : MonoBehaviour, DialogManagerDelegate, ResultScreenDe
 	public void playCoinSound() {
 		for(int i = 0; i < coinSounds.Length; i++) {
 			if(coinSounds[i].isPlaying == false) {
-				// Each idle coin source plays with its pitch raised by 0.05, so quick pickups rise
-				// in pitch; updateSoundsPitch lowers it back toward 1 once the source is idle.
+				// The first idle coin source plays with its pitch raised by 0.05, so quick pickups
+				// rise in pitch; updateSoundsPitch lowers it back toward 1 once the source is idle.
 				coinSounds[i].pitch += 0.05f;
 				playSound(coinSounds[i]);
+				break;
 			}
 		}
 	}
@@ -1042,9 +1034,8 @@ public class CommonScript : MonoBehaviour, DialogManagerDelegate, ResultScreenDe
 			playerScript.activateTrail(true);
 			
 			
-			// The check indexes levelEndDialog by prefabLevel while the shown dialog uses Level;
-			// both must be valid indexes.
-			if(segmentGenerator.levelEndDialog[this.segmentGenerator.prefabLevel] > 0 && X.i.Level < 20) {
+			// levelEndDialog is indexed by Level, for levels below 20.
+			if(X.i.Level < 20 && segmentGenerator.levelEndDialog[X.i.Level] > 0) {
 				showDialog(segmentGenerator.levelEndDialog[X.i.Level]);	
 			}
 			

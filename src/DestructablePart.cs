@@ -63,11 +63,11 @@ public class DestructablePart : MonoBehaviour, IDamageable<float> {
 		
 	}
 	
-	void OnEnabled(){
+	void OnEnable(){
 		_active = true;
 	}
 	
-	void OnDisabled(){
+	void OnDisable(){
 		_active = false;
 	}
 	

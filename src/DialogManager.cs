@@ -521,8 +521,6 @@ public class DialogManager : MonoBehaviour
 	{
 		_shouldShowDialog = shouldShowDialog();
 		
-		_shouldShowDialog = true;
-		
 		if (!_shouldShowDialog)
 		{
 			closeWindow();

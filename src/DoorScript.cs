@@ -23,7 +23,7 @@ public class DoorScript : MonoBehaviour
 	void Start()
 	{
 		if (doorType == DoorType.anim) {
-			sparks = gameObject.transform.FindChild("sparks").gameObject;
+			sparks = gameObject.transform.FindChild("sparks") ? gameObject.transform.FindChild("sparks").gameObject : null;
 			if (sparks) {
 				sparks.SetActive(false);
 			}

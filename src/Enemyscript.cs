@@ -350,6 +350,9 @@ public class EnemyScript : MonoBehaviour, IDamageable<float> {
 		//resetting moves
 		moveToX = 0;
 		moveToY = 0;
+		translateFrom = new Vector3(-9999, -9999, -9999);
+		translateTo = new Vector3(-9999, -9999, -9999);
+		totalRotated = 0;
 		
 		death = false;
 		health = defaultHealth;
@@ -391,6 +394,7 @@ public class EnemyScript : MonoBehaviour, IDamageable<float> {
 		updateGesture();
 		resetTransform();
 		updateWaveMove();
+		updatePositionFollow();
 		
 		//для тряски при попадании
 		if (rotation_knock != 0) {
@@ -557,7 +561,7 @@ public class EnemyScript : MonoBehaviour, IDamageable<float> {
 					//если был выполнен, то переходим к следующему жесту
 					
 					//final angle
-					originRotation.y = startSpin - gestures[actualGesture].value * (interlace ? direction : 1);
+					originRotation.y = startSpin - gestures[actualGesture].value * (interlace ? interlaceVal : 1);
 					
 					startSpin = -9999;
 					

@@ -142,7 +142,7 @@ public class HomingMissileScript : MonoBehaviour {
 					
 					// The trail length grows with lifetime during the first half second.
 					_trail.time = this.lifeTime-0.1f;
-				}else{
+				}else if(_trail){
 					_trail.time = 0.5f;
 				}
 				
@@ -276,11 +276,11 @@ public class HomingMissileScript : MonoBehaviour {
 				
 			}
 			active = false;
+			_manager.unlockTarget(targetID);
 			
 				// Disabling runs OnDisable, which resets targetID and active.
 				gameObject.SetActive(false);
 			
-			_manager.unlockTarget(targetID);
 			this.lifeTime =0.0f;
 			targetID = -1;
 			isRunning = false;

@@ -29,10 +29,9 @@ public class LoadingScreen : MonoBehaviour
         if(NoInstance())
             return;
 
-        // The overlay is enabled only for the length of this call.
+        // The overlay stays on until the level is loaded.
         instance.guiTexture.enabled = true;
         Application.LoadLevel(index);
-        instance.guiTexture.enabled = false;
     }
 
     public void Load(string name)
@@ -42,7 +41,11 @@ public class LoadingScreen : MonoBehaviour
 
         instance.guiTexture.enabled = true;
         Application.LoadLevel(name);
-        instance.guiTexture.enabled = false;
+    }
+
+    private void OnLevelWasLoaded(int level)
+    {
+        guiTexture.enabled = false;
     }
 
     /// <summary>

@@ -72,6 +72,7 @@ public class Mine : MonoBehaviour, IDamageable<float> {
     /// </summary>
     void OnEnable () {
         CR_running = false;
+        isRunning = false;
         health = max_hp;
         inactiveDuration = 0;
         activeDuration = 0;

@@ -179,7 +179,10 @@ public class OverallUpgradeBar : MonoBehaviour {
 		}
 		
 		isReverseValue = false;
-		// Matching the full bar's width makes the upgrade bar show no difference.
+		// Back under the full bar in the gain colour, matching its width, the upgrade bar shows no
+		// difference.
+		upgradeBar.transform.localPosition = new Vector3(fullBar.transform.localPosition.x, upgradeBar.transform.localPosition.y, underZ);
+		upgradeBar.color = goodValue;
 		upgradeBar.dimensions = new Vector2(fullBar.dimensions.x, upgradeBar.dimensions.y);
 	}
 	

@@ -362,9 +362,10 @@ public class PlayerScript : MonoBehaviour, IDamageable<float> {
 	{
 		if (!_cmn.gameOver)
 		{
-			// Time scale returns to 1, so the crash is not slowed by an active slow-motion
-			// power-up.
+			// Time scale returns to 1 and slow motion ends, so the crash is not slowed by an active
+			// slow-motion power-up.
 			_cmn.setTimeScale(1f);
+			slowMotionDuration = 0f;
 			_cmn.playSound(audioSource[0]);
 			
 			CommonScript.Instance.musicVolume = 0f;
@@ -542,11 +543,15 @@ public class PlayerScript : MonoBehaviour, IDamageable<float> {
 			// depends on frame rate.
 			float hpAdd = 1f * _cmn.playerTimeScale;
 			
-			// The last partial step is added without the max_health clamp.
 			if(hpAdd > hpToAdd)
 			{
 				this.health += hpToAdd;
 				hpToAdd = 0f;
+				
+				if(health > max_health)
+				{
+					health = max_health;
+				}
 			}
 			else
 			{

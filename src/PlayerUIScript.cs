@@ -53,6 +53,7 @@ public class PlayerUIScript : MonoBehaviour {
 	Rect shieldClip = new Rect();
 
 	float alpha = 0.0f;
+	float bloodAlpha = 0.0f;
 	Color redColor = new Color (1, 0, 0, 0);
 
 	float gridPointW;
@@ -98,7 +99,6 @@ public class PlayerUIScript : MonoBehaviour {
 		initVignet();
 		pauseBg.scale = new Vector3(Screen.width, Screen.height, 1f);
 
-		shield_sprite.renderer.enabled = false;
 		redScreen.color = redColor;
 
 
@@ -257,22 +257,21 @@ public class PlayerUIScript : MonoBehaviour {
 	float hpOffset;
 
 	void updateBloodScreen() {
-		// alpha is shared with the shield fade in Update, so this pass reads and overwrites the
-		// value Update just set; on game over it is pinned to 1 before the hit check.
-		if(CommonScript.Instance.gameOver) alpha = 1;
+		// The blood has its own alpha, apart from the shield fade in Update; on game over it is
+		// pinned to 1 before the hit check.
+		if(CommonScript.Instance.gameOver) bloodAlpha = 1;
 		if(CommonScript.Instance.playerScript.hitCounter > 0) {
 			blood_1.gameObject.SetActive(true);
 			blood_2.gameObject.SetActive(true);
 			blood_3.gameObject.SetActive(true);
 			blood_4.gameObject.SetActive(true);
 			redScreen.gameObject.SetActive(true);
-			alpha = 1;
-		} else if(alpha > 0) {
-			// This fades by CommonScript's scaledDelta, not Time.deltaTime, while Update's shield
-			// fade uses Time.deltaTime at twice the rate; both act on the same alpha each frame.
-			alpha -= CommonScript.Instance.scaledDelta;
+			bloodAlpha = 1;
+		} else if(bloodAlpha > 0) {
+			// This fades by CommonScript's scaledDelta, not Time.deltaTime as Update's shield fade.
+			bloodAlpha -= CommonScript.Instance.scaledDelta;
 			Color c = blood_1.color;
-			c.a = alpha;
+			c.a = bloodAlpha;
 			blood_1.color = c;
 			blood_2.color = c;
 			blood_3.color = c;

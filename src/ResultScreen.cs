@@ -528,15 +528,15 @@ public class ResultScreen : MonoBehaviour {
 				}
 				
 				if (obj.icon != null) {
-					obj.icon.gameObject.transform.localPosition = new Vector3(obj.icon.gameObject.transform.localPosition.x, Mathf.Lerp(obj.icon.gameObject.transform.localPosition.y, 0f, arrivingAcceleration * dt), obj.icon.gameObject.transform.localPosition.z);
+					obj.icon.gameObject.transform.localPosition = new Vector3(obj.icon.gameObject.transform.localPosition.x, Mathf.Lerp(obj.icon.gameObject.transform.localPosition.y, 0f, obj.arrivingAcceleration * dt), obj.icon.gameObject.transform.localPosition.z);
 				}
 				
 				if (obj.value != null) {
-					obj.value.gameObject.transform.localPosition = new Vector3(obj.value.gameObject.transform.localPosition.x, Mathf.Lerp(obj.value.gameObject.transform.localPosition.y, 0f, arrivingAcceleration * dt), obj.value.gameObject.transform.localPosition.z);
+					obj.value.gameObject.transform.localPosition = new Vector3(obj.value.gameObject.transform.localPosition.x, Mathf.Lerp(obj.value.gameObject.transform.localPosition.y, 0f, obj.arrivingAcceleration * dt), obj.value.gameObject.transform.localPosition.z);
 				}
 				
 				if (obj.label != null) {
-					obj.label.gameObject.transform.localPosition = new Vector3(obj.label.gameObject.transform.localPosition.x, Mathf.Lerp(obj.label.gameObject.transform.localPosition.y, 0f, arrivingAcceleration * dt), obj.label.gameObject.transform.localPosition.z);
+					obj.label.gameObject.transform.localPosition = new Vector3(obj.label.gameObject.transform.localPosition.x, Mathf.Lerp(obj.label.gameObject.transform.localPosition.y, 0f, obj.arrivingAcceleration * dt), obj.label.gameObject.transform.localPosition.z);
 				}
 				
 				if (obj.icon != null) {

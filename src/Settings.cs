@@ -183,12 +183,10 @@ public class Settings : MonoBehaviour
 	public void toggleSounds(tk2dUIToggleButton button) {
 		if(button.IsOn) {
 			X.i.soundsSetting = X.Setting.On;
-			// Unlike toggleMusic, this call has no null check, so hangarScript.instance must exist
-			// here.
-			hangarScript.instance.toggleSound(true);
+			if (hangarScript.instance != null) hangarScript.instance.toggleSound(true);
 		} else {
 			X.i.soundsSetting = X.Setting.Off;
-			hangarScript.instance.toggleSound(false);
+			if (hangarScript.instance != null) hangarScript.instance.toggleSound(false);
 		}
 		if (theDelegate != null) {
 			theDelegate.valuesChanged();

@@ -344,7 +344,7 @@ public class ShopListItem : MonoBehaviour
                 this.upgradeButton.AddComponent<ChangeGraphicsToDIsabled>();
                 changeToDisabledScript = this.upgradeButton.GetComponent<ChangeGraphicsToDIsabled>();
             }
-            changeToDisabledScript.changeToDisabled(this.upgradeButton, ChangeGraphicsToDIsabled.defaultDisabledColor);
+            changeToDisabledScript.changeToEnabled(this.upgradeButton, ChangeGraphicsToDIsabled.defaultDisabledColor);
         }
         
     }
@@ -375,7 +375,7 @@ public class ShopListItem : MonoBehaviour
 
     public void setTitle(string theTitle)
     {
-        this.gameObject.transform.FindChild("title").gameObject.GetComponent<tk2dTextMesh>().text = "| " + itemData.title;
+        this.gameObject.transform.FindChild("title").gameObject.GetComponent<tk2dTextMesh>().text = "| " + theTitle;
     }
     
     public void setShowVykricnik(bool show)

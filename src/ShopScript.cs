@@ -181,8 +181,8 @@ public class ShopScript : MonoBehaviour , TextWindow.TextWindowDelegate , Upgrad
 				
 		X.playSound ("menu/" + upgradeSound, 1f);
 		
-		// Starts the full-alpha outline rise handled in Update.
-		showingMaxPulse = true;
+		// Starts the full-alpha outline rise handled in Update, when there is an outline to raise.
+		showingMaxPulse = currentShowedOutlineObjects.Count > 0;
 		showingMaxPulseRising = true;
 		
 		if(checkEndOfTutorial1)

@@ -53,7 +53,7 @@ public class SwipeButtonListController : MonoBehaviour, SwipeButtonListDelegate 
     }
 
     public void setScrollPercentWithoutEvent(float percent) {
-        this.scrollArea.SetScrollPercentWithoutEvent(0.5f);
+        this.scrollArea.SetScrollPercentWithoutEvent(percent);
     }
 
 	// Update is called once per frame

@@ -77,7 +77,7 @@ public class WaveScript : MonoBehaviour {
 		_cmn = CommonScript.Instance;
 		_transform = transform;
 		// Setup runs only when the current level plus one reaches ActiveLevel; otherwise manager
-		// and spawnTransform stay null.
+		// and spawnTransform stay null and the wave never triggers.
 		if(X.i.Level +1 >= ActiveLevel ) {
 			_cmn = CommonScript.Instance;
 			_transform = transform;
@@ -110,6 +110,8 @@ public class WaveScript : MonoBehaviour {
 			// _obj is a scratch transform passed to the pool to carry each spawn position.
 			obj = new GameObject();
 			_obj = new GameObject();
+		} else {
+			checkPos = false;
 		}
 	}
 	

@@ -922,20 +922,27 @@ public class X {
 		if (File.Exists(getSaveFilePath())) {
 			BinaryFormatter bf = new BinaryFormatter();
 			FileStream file = File.Open(getSaveFilePath(), FileMode.Open);
-			SaveLoad.saveData = (List<InventoryItem>)bf.Deserialize(file);
-			SaveLoad.arrayLengths = (List<int>)bf.Deserialize(file);
-			SaveLoad.controlStyle = (ControlStyle)(int)bf.Deserialize(file);
-			SaveLoad.sounds = (Setting)(int)bf.Deserialize(file);
-			SaveLoad.music = (Setting)(int)bf.Deserialize(file);
-			SaveLoad.credits = (int)bf.Deserialize(file);
-			SaveLoad.Level = (int)bf.Deserialize(file);
-			SaveLoad.totalKills = (int)bf.Deserialize(file);
-			SaveLoad.totalCoins = (int)bf.Deserialize(file);
-			SaveLoad.tutorial_1_completed = (bool)bf.Deserialize(file);
-			SaveLoad.tutorial_2_completed = (bool)bf.Deserialize(file);
-			SaveLoad.tutorial_3_completed = (bool)bf.Deserialize(file);
-			file.Close();
-			return true;
+			try{
+				SaveLoad.saveData = (List<InventoryItem>)bf.Deserialize(file);
+				SaveLoad.arrayLengths = (List<int>)bf.Deserialize(file);
+				SaveLoad.controlStyle = (ControlStyle)(int)bf.Deserialize(file);
+				SaveLoad.sounds = (Setting)(int)bf.Deserialize(file);
+				SaveLoad.music = (Setting)(int)bf.Deserialize(file);
+				SaveLoad.credits = (int)bf.Deserialize(file);
+				SaveLoad.Level = (int)bf.Deserialize(file);
+				SaveLoad.totalKills = (int)bf.Deserialize(file);
+				SaveLoad.totalCoins = (int)bf.Deserialize(file);
+				SaveLoad.tutorial_1_completed = (bool)bf.Deserialize(file);
+				SaveLoad.tutorial_2_completed = (bool)bf.Deserialize(file);
+				SaveLoad.tutorial_3_completed = (bool)bf.Deserialize(file);
+				return true;
+			}catch(Exception e){
+				// A save file that can't be read, cut short for one, starts the game anew.
+				Debug.LogError("The saved progress can't be read: " + e.Message);
+				return false;
+			}finally{
+				file.Close();
+			}
 		}
 		return false;
 	}
@@ -985,9 +992,13 @@ public class X {
 		currentLoading = null;
 	}
 	public static void saveData() {
+		FileStream file = null;
 		try{
 			BinaryFormatter bf = new BinaryFormatter();
-			FileStream file = File.Create(Path.Combine(Application.persistentDataPath,"save.dat"));
+			// The save is written beside the old one and takes its place only once it is whole.
+			file = File.Create(getSaveFilePath() + ".tmp");
+			SaveLoad.saveData.Clear();
+			SaveLoad.arrayLengths.Clear();
 			
 			for (int i = 0; i < instance.inventoryItems.Length; i++) {
 				for (int j = 0; j < instance.inventoryItems[i].Length; j++) {
@@ -1021,9 +1032,16 @@ public class X {
 			bf.Serialize(file, SaveLoad.tutorial_3_completed);
 			
 			
-			file.Close();			
+			file.Close();
+			if (File.Exists(getSaveFilePath())) {
+				File.Replace(getSaveFilePath() + ".tmp", getSaveFilePath(), null);
+			} else {
+				File.Move(getSaveFilePath() + ".tmp", getSaveFilePath());
+			}
 		}catch(Exception e){
-			
+			Debug.LogError("The progress can't be saved: " + e.Message);
+		}finally{
+			if (file != null) file.Close();
 		}
 	}
 }

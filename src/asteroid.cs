@@ -46,9 +46,9 @@ public class asteroid : MonoBehaviour {
         }
 
         if (_transform.parent.localScale.x > 1) {
-            // Health is multiplied on every enable and never reset here, so a reused large
-            // asteroid builds up health each time; for example, at scale 2 it multiplies by 10.
-            destructablePart.health = destructablePart.health * (_transform.parent.localScale.x * 5);
+            // Health is the part's base health times five times the scale, on every enable; for
+            // example, at scale 2 it is 10 times the base.
+            destructablePart.health = destructablePart.max_hp * (_transform.parent.localScale.x * 5);
         }
 
         foreach (Transform child in corpse) {

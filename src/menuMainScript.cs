@@ -356,6 +356,7 @@ public class menuMainScript : MonoBehaviour {
 
 	private void changeToHangar() {
 		shopScript.Hide ();
+		StopCoroutine ("doChangeToHangar");
 		StartCoroutine ("doChangeToHangar");
 
 	}

@@ -499,7 +499,7 @@ public class Pool : MonoBehaviour
 	}
 	
 	public void addCredits(Vector2 _pos, int radius, int count, CreditType type){
-		radius = (int)(radius*CommonScript.Instance.ratioW);
+		// The scatter is scaled by the screen ratio once, on each coin's offset below.
 		
 		// Every 5 requested credits become one CREDIT_BIG coin; the remainder is paid in the
 		// requested type. For count 12 that is 2 big coins plus 2 of type.

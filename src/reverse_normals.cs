@@ -9,7 +9,9 @@ public class reverse_normals : MonoBehaviour {
 	void Start () {
 		
 		var container = new GameObject();
-		var copy = Instantiate( new GameObject(), transform.position, transform.rotation ) as GameObject; // create object that will hold the mirrored mesh
+		var template = new GameObject();
+		var copy = Instantiate( template, transform.position, transform.rotation ) as GameObject; // create object that will hold the mirrored mesh
+		Destroy(template);
 		// The copy has no parent yet, so this local scale equals the original's world scale.
 		copy.transform.localScale = gameObject.transform.lossyScale; // get global scale of shield (to help with scaling)
 		// Add components to copy

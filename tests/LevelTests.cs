@@ -78,6 +78,12 @@ public class LevelTests {
 	public void WavesComeAndTheirEnemiesDieDroppingCredits() {
 		Play play = new Play().StartLevel(0);
 		Tough();
+		// A wave of a later level stays put when it comes on screen.
+		GameObject later = new GameObject("wave_later");
+		later.SetActive(false);
+		later.transform.position = play.Find("player").transform.position;
+		later.AddComponent<WaveScript>().ActiveLevel = 5;
+		later.SetActive(true);
 		play.Run("touch 360 300", "wait 1");
 		Assert.True(play.Find("enemy_1(Clone)") != null);
 		for (int i = 0; i < 40 && Common.enemiesKilled == 0; i++) play.Run("wait 0.1");
@@ -95,6 +101,13 @@ public class LevelTests {
 		Assert.Equal(5, Common.totalStructures);
 		play.Run("touch 360 300").Follow("radial_tower(Clone)", 5);
 		Assert.True(play.Logged("shoot/shoot-enemy"));
+		// The cannon, turned off and on again, wakes anew.
+		CannonScript_1 cannon = play.Get<CannonScript_1>("cannon(Clone)");
+		for (int i = 0; i < 25 && !cannon.isActive(); i++) play.Run("wait 0.2");
+		cannon.gameObject.SetActive(false);
+		cannon.gameObject.SetActive(true);
+		play.Run("wait 0.05");
+		Assert.True(cannon.isActive());
 		for (int i = 0; i < 10 && play.Find("cannon(Clone)/corpse") == null; i++) play.Follow("cannon(Clone)", 1);
 		Assert.True(play.Find("radial_tower(Clone)/corpse") != null);
 		Assert.True(play.Find("cannon(Clone)/corpse") != null);
@@ -112,7 +125,7 @@ public class LevelTests {
 		// A cannon in the line of fire is shot off while the body lives.
 		Assert.True(play.Get<interceptor>("enemy_3_big(Clone)").gunLeftDestructable.health <= 0);
 		Assert.Equal(0, Common.enemiesKilled);
-		play.Follow("enemy_3_big(Clone)", 6);
+		for (int i = 0; i < 12 && Common.enemiesKilled == 0; i++) play.Follow("enemy_3_big(Clone)", 1);
 		Assert.Equal(1, Common.enemiesKilled);
 		Assert.True(play.Logged("explode-ship-big"));
 		for (int i = 0; i < 12 && !AnyActive(Pool.Instance.enemy_mines); i++) play.Run("wait 0.25").Follow("enemy_4(Clone)", 0.25f);
@@ -128,6 +141,13 @@ public class LevelTests {
 		Assert.NotNull(Common.asteroidGenerator);
 		play.Run("touch 360 300", "wait 5");
 		Assert.True(Common.asteroidGenerator.delay > 0);
+		// A big asteroid used again has the health it had the first time.
+		GameObject big = Pool.Instance.addAsteroidFromPool(play.Find("player").transform, 0, 0, 2);
+		DestructablePart rock = big.transform.Find("asteroid_model").GetComponent<DestructablePart>();
+		float rockHealth = rock.health;
+		big.SetActive(false);
+		big.SetActive(true);
+		Assert.Equal(rockHealth, rock.health);
 		for (int i = 0; i < 15 && !Engine.AllObjects().Any(g => g.name == "debris" && g.activeInHierarchy); i++) play.Follow("asteroid_model", 1);
 		Assert.Contains(Engine.AllObjects(), g => g.name == "debris" && g.activeInHierarchy);
 	}
@@ -152,8 +172,11 @@ public class LevelTests {
 		play.Run("wait 1");
 		BossRingPartScript[] ring = Engine.AllObjects().Select(g => g.GetComponent<BossRingPartScript>()).Where(r => r != null).ToArray();
 		Assert.Equal(4, ring.Length);
+		// The ring falls while the game menu is open: phase two still comes once.
+		play.Run("key Escape", "wait 0.1");
+		Assert.True(Common.camScript.gameMenuOpened);
 		foreach (BossRingPartScript part in ring) Destroy(part.transform.Find("flamethrower").GetComponent<DestructablePart>());
-		play.Run("wait 1");
+		play.Run("wait 1", "key Escape", "wait 0.1");
 		Assert.All(ring, r => Assert.True(r.flamethrowerDestroyed));
 		Assert.Null(play.Find("ring_part/side_cannon"));
 
@@ -168,6 +191,7 @@ public class LevelTests {
 		Destroy(play.Get<DestructablePart>("boss/center/cannon"));
 		play.Run("wait 12");
 		Assert.Equal("Success", play.Text("ResultScreen(Clone)/result"));
+		Assert.Single(play.Log, l => l.Contains("dialog Exception"));
 	}
 
 	/// <summary>Flies the ship (absolute control) onto a pickup in the UI layer, until it is taken or gone.</summary>
@@ -198,6 +222,13 @@ public class LevelTests {
 		play.Run("wait 1");
 		Assert.True(play.Logged("pickups/pickups-repair"));
 		Assert.True(ship.health > health);
+		// A credits bonus on a late level pays the coins of its interval, scaled once by the level.
+		X.i.Level = 19;
+		int coins = Engine.AllObjects().Count(g => g.name == "coin(Clone)" && g.activeSelf) + 5 * Engine.AllObjects().Count(g => g.name == "coin_big(Clone)" && g.activeSelf);
+		Common.addBonus(new Vector2(360, 900), BonusType.BONUS_CREDITS);
+		coins = Engine.AllObjects().Count(g => g.name == "coin(Clone)" && g.activeSelf) + 5 * Engine.AllObjects().Count(g => g.name == "coin_big(Clone)" && g.activeSelf) - coins;
+		Assert.Equal((int)Common.getCoinInterval((int)PlayerData.bonusCreditsValue).x, coins);
+		X.i.Level = 0;
 		// At the level's end a coin left far off comes in too.
 		play.Run("move 360 300", "wait 1");
 		int collected = Common.coinsCollected;
@@ -217,6 +248,7 @@ public class LevelTests {
 		play.StartLevel(0);
 		PlayerScript ship = Common.playerScript;
 		Assert.Equal(20, ship.max_shield);
+		Assert.True(play.Get<tk2dSprite>("shield_sprite_front").renderer.enabled);
 		for (int i = 0; i < 100 && ship.health == ship.max_health; i++) play.Run("wait 0.2");
 		Assert.True(ship.shield < 20);
 		Assert.True(ship.health < ship.max_health);

@@ -22,7 +22,7 @@ public class RuleTests {
 
 	[Fact]
 	public void SavingWritesWhatLoadingReads() {
-		new Play();
+		Play play = new Play();
 		X.i.removeCredits(300);
 		X.i.inventoryItems[(int)X.InventoryItemType.Engine][0].upgradeProggress();
 		X.i.Level = 3;
@@ -33,6 +33,12 @@ public class RuleTests {
 		Assert.Equal(1, X.getNormeraItemProgressLevel(X.EquipItem.Engines));
 		Assert.Equal(3, X.i.Level);
 		Assert.Equal(X.ControlStyle.Absolute, X.i.controlStyleSetting);
+		// A save cut short starts the game anew.
+		byte[] save = System.IO.File.ReadAllBytes(X.getSaveFilePath());
+		System.IO.File.WriteAllBytes(X.getSaveFilePath(), save.Take(save.Length / 2).ToArray());
+		new Play(play.Data).Run("wait 0.5");
+		Assert.Equal(400, X.i.getCredits());
+		Assert.Equal(0, X.i.Level);
 	}
 
 	[Fact]
@@ -67,6 +73,43 @@ public class RuleTests {
 		return shot;
 	}
 
+	static GestureStruct Gesture(WaveGesture gesture, float value, params float[] options) {
+		GestureStruct g = new GestureStruct { gesture = gesture, value = value, option = new GestureOption[options.Length / 2], optionVal = new float[options.Length / 2] };
+		for (int i = 0; i < g.option.Length; i++) { g.option[i] = (GestureOption)options[2 * i]; g.optionVal[i] = options[2 * i + 1]; }
+		return g;
+	}
+
+	[Fact]
+	public void EnemiesMoveAsAskedAndAsTheirGesturesSay() {
+		Play play = new Play().StartLevel(0);
+		EnemyScript enemy = Scout(play);
+		float x = enemy.transform.position.x;
+		enemy.moveTo(500, 0);
+		play.Run("wait 2");
+		Assert.InRange(enemy.transform.position.x - x, 450, 500);
+
+		// A ship taken out mid-translate makes its whole translate when it is used again.
+		GestureStruct[] translate = { Gesture(WaveGesture.TRANSLATE, 0, (float)GestureOption.X, 1000, (float)GestureOption.SPEED, 2000) };
+		enemy.setGestures(translate);
+		play.Run("wait 0.2");
+		enemy.removeFromScene();
+		enemy.transform.position = new Vector3(0, 0, 3000);
+		enemy.gameObject.SetActive(true);
+		enemy.setGestures(translate);
+		play.Run("wait 1");
+		Assert.InRange(enemy.transform.position.x, 960, 1000);
+
+		// An interlaced spin to the left ends where its turns led.
+		enemy.setGestures(new[] { Gesture(WaveGesture.INTERLACE, 1), Gesture(WaveGesture.SPIN, -30) });
+		enemy.reset();
+		enemy.setWaveSpeed(1);
+		play.Run("wait 1.5");
+		float turned = enemy.transform.eulerAngles.y;
+		play.Run("wait 1");
+		Assert.InRange(turned, 20, 31);
+		Assert.InRange(enemy.transform.eulerAngles.y, 29, 31);
+	}
+
 	[Fact]
 	public void PlayerShotsHitWhatTheyTouchOnScreenAndEnemyShotsHitTheShip() {
 		Play play = new Play().StartLevel(0);
@@ -89,8 +132,19 @@ public class RuleTests {
 
 	[Fact]
 	public void MissilesLockTheFreeTargetOfHighestPriority() {
-		new Play().StartLevel(4).Run("wait 8");
+		Play play = new Play();
+		Play.Own(X.EquipItem.Rockets);
+		play.StartLevel(4).Run("wait 8");
 		TargetManager targets = TargetManager.Instance;
+		// A rocket that flies four seconds without a hit gives its target back.
+		HomingMissileScript rocket = Pool.Instance.addPlayerMissileFromPool(play.Find("player").transform, ShotType.PLAYER_HOMING_MISSILE).GetComponent<HomingMissileScript>();
+		int locked = rocket.targetID;
+		Assert.NotEqual(-1, locked);
+		rocket.speed = 0;
+		play.Run("wait 5.5");
+		Assert.False(rocket.gameObject.activeSelf);
+		Assert.Equal(locked, targets.getTarget());
+		targets.unlockTarget(locked);
 		int first = targets.getTarget();
 		Assert.Equal("center", targets.getTargetTransform(first).name);
 		Assert.NotEqual(first, targets.getTarget());
