@@ -79,10 +79,11 @@ public class CannonScript_1 : MonoBehaviour, IDamageable<float>
   void OnEnable()
   {
     _active = false;
-    // Health is reset on every enable, and so are the firing, activation and destroyed flags, so
-    // the cannon activates and fires again.
+    // Health is reset on every enable, and so are the firing, activation, destroyed and
+    // destroy-running flags, so the cannon activates, fires and takes hits again.
     active = false;
     destroyed = false;
+    isRunning = false;
     health = _cmn.getScaledValue(PlayerData.BurstHP,PlayerData.healthScaleStart,PlayerData.healthScalePercentage);
     if (collisionScript)
     {

@@ -353,6 +353,7 @@ public class EnemyScript : MonoBehaviour, IDamageable<float> {
 		translateFrom = new Vector3(-9999, -9999, -9999);
 		translateTo = new Vector3(-9999, -9999, -9999);
 		totalRotated = 0;
+		spinRadius = baseRadius;
 		
 		death = false;
 		health = defaultHealth;

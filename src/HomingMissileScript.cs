@@ -276,7 +276,10 @@ public class HomingMissileScript : MonoBehaviour {
 				
 			}
 			active = false;
-			_manager.unlockTarget(targetID);
+			// A hit has freed its target already; a timed-out missile frees it here.
+			if(timeout){
+				_manager.unlockTarget(targetID);
+			}
 			
 				// Disabling runs OnDisable, which resets targetID and active.
 				gameObject.SetActive(false);

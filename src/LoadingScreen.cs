@@ -45,7 +45,7 @@ public class LoadingScreen : MonoBehaviour
 
     private void OnLevelWasLoaded(int level)
     {
-        guiTexture.enabled = false;
+        instance.guiTexture.enabled = false;
     }
 
     /// <summary>

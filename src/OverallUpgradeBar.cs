@@ -142,6 +142,8 @@ public class OverallUpgradeBar : MonoBehaviour {
 			initBars();
 		}
 		isReverseValue = false;
+		upgradeBar.transform.localPosition = new Vector3(fullBar.transform.localPosition.x, upgradeBar.transform.localPosition.y, underZ);
+		upgradeBar.color = goodValue;
 		upgradeBar.dimensions = new Vector2(getBarWidth(value, X.maxStatsSum[(int)type], maxWidth, true), upgradeBar.dimensions.y);
 	}
 	

@@ -362,10 +362,11 @@ public class PlayerScript : MonoBehaviour, IDamageable<float> {
 	{
 		if (!_cmn.gameOver)
 		{
-			// Time scale returns to 1 and slow motion ends, so the crash is not slowed by an active
-			// slow-motion power-up.
+			// Time scale and game speed return to 1 and slow motion ends, so the crash is not slowed
+			// by an active slow-motion power-up.
 			_cmn.setTimeScale(1f);
 			slowMotionDuration = 0f;
+			_cmn.setGameTimeScale(1f);
 			_cmn.playSound(audioSource[0]);
 			
 			CommonScript.Instance.musicVolume = 0f;

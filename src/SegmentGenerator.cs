@@ -5,7 +5,8 @@ using UnityEngine;
 /// then moves it toward -z at CommonScript.speed, as the waves move themselves, so its waves,
 /// targets and markers reach the camera in turn; setSpeed(0) stops it, and so does stopped game
 /// time. Per level of the cycle: levelOrder the segment, levelMusic the index of Common's
-/// AudioSource holding its music, levelEndDialog the story dialog at its end (0 for none).
+/// AudioSource holding its music. Per level below 20: levelEndDialog the story dialog at its end
+/// (0 for none).
 /// </summary>
 public class SegmentGenerator : MonoBehaviour {
 

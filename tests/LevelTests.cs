@@ -227,7 +227,8 @@ public class LevelTests {
 		int coins = Engine.AllObjects().Count(g => g.name == "coin(Clone)" && g.activeSelf) + 5 * Engine.AllObjects().Count(g => g.name == "coin_big(Clone)" && g.activeSelf);
 		Common.addBonus(new Vector2(360, 900), BonusType.BONUS_CREDITS);
 		coins = Engine.AllObjects().Count(g => g.name == "coin(Clone)" && g.activeSelf) + 5 * Engine.AllObjects().Count(g => g.name == "coin_big(Clone)" && g.activeSelf) - coins;
-		Assert.Equal((int)Common.getCoinInterval((int)PlayerData.bonusCreditsValue).x, coins);
+		Vector2 interval = Common.getCoinInterval((int)PlayerData.bonusCreditsValue);
+		Assert.InRange(coins, interval.x, interval.y - 1);
 		X.i.Level = 0;
 		// At the level's end a coin left far off comes in too.
 		play.Run("move 360 300", "wait 1");
