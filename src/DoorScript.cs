@@ -23,7 +23,8 @@ public class DoorScript : MonoBehaviour
 	void Start()
 	{
 		if (doorType == DoorType.anim) {
-			sparks = gameObject.transform.FindChild("sparks") ? gameObject.transform.FindChild("sparks").gameObject : null;
+			Transform sparksChild = gameObject.transform.FindChild("sparks");
+			sparks = sparksChild ? sparksChild.gameObject : null;
 			if (sparks) {
 				sparks.SetActive(false);
 			}

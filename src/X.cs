@@ -993,10 +993,12 @@ public class X {
 	}
 	public static void saveData() {
 		FileStream file = null;
+		string path = getSaveFilePath();
+		string written = path + ".tmp";
 		try{
 			BinaryFormatter bf = new BinaryFormatter();
 			// The save is written beside the old one and takes its place only once it is whole.
-			file = File.Create(getSaveFilePath() + ".tmp");
+			file = File.Create(written);
 			SaveLoad.saveData.Clear();
 			SaveLoad.arrayLengths.Clear();
 			
@@ -1033,10 +1035,10 @@ public class X {
 			
 			
 			file.Close();
-			if (File.Exists(getSaveFilePath())) {
-				File.Replace(getSaveFilePath() + ".tmp", getSaveFilePath(), null);
+			if (File.Exists(path)) {
+				File.Replace(written, path, null);
 			} else {
-				File.Move(getSaveFilePath() + ".tmp", getSaveFilePath());
+				File.Move(written, path);
 			}
 		}catch(Exception e){
 			Debug.LogError("The progress can't be saved: " + e.Message);

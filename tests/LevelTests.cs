@@ -224,9 +224,10 @@ public class LevelTests {
 		Assert.True(ship.health > health);
 		// A credits bonus on a late level pays the coins of its interval, scaled once by the level.
 		X.i.Level = 19;
-		int coins = Engine.AllObjects().Count(g => g.name == "coin(Clone)" && g.activeSelf) + 5 * Engine.AllObjects().Count(g => g.name == "coin_big(Clone)" && g.activeSelf);
+		System.Func<int> paidCoins = () => Engine.AllObjects().Count(g => g.name == "coin(Clone)" && g.activeSelf) + 5 * Engine.AllObjects().Count(g => g.name == "coin_big(Clone)" && g.activeSelf);
+		int coins = paidCoins();
 		Common.addBonus(new Vector2(360, 900), BonusType.BONUS_CREDITS);
-		coins = Engine.AllObjects().Count(g => g.name == "coin(Clone)" && g.activeSelf) + 5 * Engine.AllObjects().Count(g => g.name == "coin_big(Clone)" && g.activeSelf) - coins;
+		coins = paidCoins() - coins;
 		Vector2 interval = Common.getCoinInterval((int)PlayerData.bonusCreditsValue);
 		Assert.InRange(coins, interval.x, interval.y - 1);
 		X.i.Level = 0;
