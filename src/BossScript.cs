@@ -79,8 +79,8 @@ public class BossScript : MonoBehaviour
     rotateRing = ring.GetComponent<Rotate>();
     rotateCenter = center.GetComponent<Rotate>();
     // Both rotations start at zero. StartRotations later ramps them up to the stored speeds.
-    rotateRing.rotation = new Vector3(0f, 0f, 0f);
-    rotateCenter.rotation = new Vector3(0f, 0f, 0f);
+    rotateRing.rotation = Vector3.zero;
+    rotateCenter.rotation = Vector3.zero;
     ringParts = new List<BossRingPartScript>();
     foreach (Transform part in ring.transform)
     {

@@ -255,13 +255,13 @@ public class CannonScript_1 : MonoBehaviour, IDamageable<float>
     {
       if (health > 0)
       {
-        emitter_1.emmit();
+        emitter_1.emit();
         animation.Play("cannon_1");
       }
       yield return new WaitForSeconds(0.5f);
       if (health > 0)
       {
-        emitter_1.emmit();
+        emitter_1.emit();
         animation.Play("cannon_1");
       }
 

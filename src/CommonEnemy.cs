@@ -43,7 +43,7 @@ public class CommonEnemy : MonoBehaviour, EnemySpecial
 
   void OnEnable()
   {
-    enemy.gestureAngle = new Vector3(0f, 0f, 0f);
+    enemy.gestureAngle = Vector3.zero;
   }
 
   void Update()

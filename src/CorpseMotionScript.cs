@@ -104,7 +104,6 @@ public class CorpseMotionScript : MonoBehaviour
   {
     isRunning = true;
 
-    var _pos = _Transform.position;
     yield return new WaitForSeconds(Random.Range(50, 100) / 1000f);
     fallSpeed = 4f;
     duration = 0;

@@ -100,22 +100,22 @@ public class Enemy2Script : MonoBehaviour {
 	
 	private void Destroy(){
 		// Roll 0..49 picks the death: 0-10 parts, 11-20 corpse, 21-49 plain explosion.
-		int c_item = Random.Range(0,50);
-		if(c_item <= EXP_PARTS){//part
+		int deathRoll = Random.Range(0,50);
+		if(deathRoll <= EXP_PARTS){//part
 			foreach( Transform child in transform)
 			{
 				Destroy(child.gameObject);
 			}
 			for(int i = 0; i < 10 ; i++){
 				_smoke = Instantiate(explode_part, model.transform.position, Quaternion.identity) as GameObject;
-				_smoke.transform.eulerAngles = new Vector3(0,0,0);
+				_smoke.transform.eulerAngles = Vector3.zero;
 			}
 			// The remaining object is handed to cityScript and moved to the Corpse layer, and this
 			// script removes itself so hits no longer count.
 			gameObject.AddComponent<cityScript>();
 			gameObject.layer = LayerMask.NameToLayer("Corpse");
 			Destroy(this);
-		}else if(c_item <= EXP_CORPSE){//corpse
+		}else if(deathRoll <= EXP_CORPSE){//corpse
 			foreach( Transform child in transform)
 			{
 				if(!child.name.Equals("enemy_model")){
@@ -145,7 +145,7 @@ public class Enemy2Script : MonoBehaviour {
 			gameObject.AddComponent<cityScript>();
 			gameObject.layer = LayerMask.NameToLayer("Corpse");
 			Destroy(this);
-		}else if(c_item <= EXP_PLAIN){//explode
+		}else if(deathRoll <= EXP_PLAIN){//explode
 			foreach( Transform child in transform)
 			{	
 				Destroy(child.gameObject);

@@ -165,7 +165,7 @@ public class EnemyGun : MonoBehaviour {
 	/// Fires one shot immediately, outside the burst timing; does nothing while the game menu is
 	/// open.
 	/// </summary>
-	public void emmit(){	
+	public void emit(){	
 		if(_cmn.camScript.gameMenuOpened){
 			return;			
 		}		

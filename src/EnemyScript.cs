@@ -58,13 +58,13 @@ public class EnemyScript : MonoBehaviour, IDamageable<float> {
 	private float moveRotY;
 	private float moveToX;
 	private float moveToY;
-	private float followOffset;
+	private float followRate;
 	
 	//угол вращения нло, в процессе полета нло может перемещаться, вращение
 	//нло будет постоянной, в то время как gestureAngle будет меняться при выполнении жестов
-	public Vector3 originRotation = new Vector3(0, 0, 0);
+	public Vector3 originRotation = Vector3.zero;
 	
-	[HideInInspector] public Vector3 gestureAngle = new Vector3(0, 0, 0);
+	[HideInInspector] public Vector3 gestureAngle = Vector3.zero;
 	
 	private bool death;
 	
@@ -202,7 +202,7 @@ public class EnemyScript : MonoBehaviour, IDamageable<float> {
 		
 		// Gives each ship a follow smoothing rate between 1.5 and 2.5, so ships in the same
 		// formation don't drift in lockstep.
-		followOffset = 2 + Random.Range(-5f, 5f)/10f;
+		followRate = 2 + Random.Range(-5f, 5f)/10f;
 		
 		// The float overload of Random.Range is used here, so the value falls between 0 and 0.5
 		// seconds.
@@ -338,7 +338,7 @@ public class EnemyScript : MonoBehaviour, IDamageable<float> {
 		waitTime = 0;
 		rotationInc = 0;
 		
-		originRotation = new Vector3(0, 0, 0);
+		originRotation = Vector3.zero;
 		
 		backLoop = 180;
 		sideLoop = 180;
@@ -370,7 +370,7 @@ public class EnemyScript : MonoBehaviour, IDamageable<float> {
 		interlace = false;
 		
 		if (enemy_model) {
-			enemy_model.localPosition = new Vector3(0, 0, 0);
+			enemy_model.localPosition = Vector3.zero;
 			enemy_model.localRotation = Quaternion.Euler(originModelRot);
 		}
 		
@@ -444,13 +444,13 @@ public class EnemyScript : MonoBehaviour, IDamageable<float> {
 				float delta_angle = (originRotation.y - new_angle) * -1.5f;
 				originRotation.y = new_angle;
 				
-				int a = 45;
+				int maxBank = 45;
 				if (delta_angle > 0) {
-					if (originRotation.z + delta_angle < a) {
+					if (originRotation.z + delta_angle < maxBank) {
 						originRotation.z += delta_angle;
 					}
 				} else {
-					if (originRotation.z + delta_angle > -a) {
+					if (originRotation.z + delta_angle > -maxBank) {
 						originRotation.z += delta_angle;
 					}
 				}
@@ -475,13 +475,13 @@ public class EnemyScript : MonoBehaviour, IDamageable<float> {
 				float delta_angle = (originRotation.y - new_angle) * -1.5f;
 				originRotation.y = new_angle;
 				
-				int a = 45;
+				int maxBank = 45;
 				if (delta_angle > 0) {
-					if (originRotation.z + delta_angle < a) {
+					if (originRotation.z + delta_angle < maxBank) {
 						originRotation.z += delta_angle;
 					}
 				} else {
-					if (originRotation.z + delta_angle > -a) {
+					if (originRotation.z + delta_angle > -maxBank) {
 						originRotation.z += delta_angle;
 					}
 				}
@@ -546,9 +546,6 @@ public class EnemyScript : MonoBehaviour, IDamageable<float> {
 					targetSpinDuration = Mathf.Abs(gestures[actualGesture].value) * defaultAngleTime / spinRadius / waveSpeed;
 				}
 				
-				//общий множитель скорости - изменяет радиус спирали нло
-				float spining_speed = spinRadius;
-				
 				//множитель направления поворота (-1 или 1)
 				float direction = (gestures[actualGesture].value > 0 ? 1 : -1) * (interlace ? interlaceVal : 1);
 				
@@ -593,7 +590,7 @@ public class EnemyScript : MonoBehaviour, IDamageable<float> {
 			} else if (gestures[actualGesture].gesture == WaveGesture.TRANSLATE) {
 				//идет инициализация перемещения
 				if (translateFrom.x == -9999) {
-					translateFrom = new Vector3(0, 0, 0);
+					translateFrom = Vector3.zero;
 					// Options that are missing come back as -9999. Only X and Y are applied below.
 					translateTo = new Vector3(getOption(gestures[actualGesture], GestureOption.X), getOption(gestures[actualGesture], GestureOption.Y), getOption(gestures[actualGesture], GestureOption.Z));
 					gestureSpeed = getOption(gestures[actualGesture], GestureOption.SPEED);
@@ -717,8 +714,8 @@ public class EnemyScript : MonoBehaviour, IDamageable<float> {
 	
 	private void updatePositionFollow() {
 		//плавное перемещение
-		float driftX = Mathf.Lerp(0, moveToX, followOffset * scaledDelta);
-		float driftY = Mathf.Lerp(0, moveToY, followOffset * scaledDelta);
+		float driftX = Mathf.Lerp(0, moveToX, followRate * scaledDelta);
+		float driftY = Mathf.Lerp(0, moveToY, followRate * scaledDelta);
 		
 		moveToX = moveToX - driftX;
 		moveToY = moveToY - driftY;

@@ -6,7 +6,7 @@ public class EnemyShotScript : MonoBehaviour {
 	public float shotSpeed;
 	public GameObject explode;
 	public LayerMask layerMask;
-	private Transform _Trnasform;
+	private Transform _Transform;
 	private float timeScale = 1;
 
 	void Start () {
@@ -14,7 +14,7 @@ public class EnemyShotScript : MonoBehaviour {
 	}
 
 	void Awake() {
-		_Trnasform = gameObject.transform;
+		_Transform = gameObject.transform;
 
 		gameObject.AddComponent<cityScript>();
 	
@@ -26,7 +26,7 @@ public class EnemyShotScript : MonoBehaviour {
 		
 		// The ray runs from the camera through the shot's screen position, so a hit means the shot
 		// overlaps the player on screen, not in depth.
-		Ray AARay = Camera.main.ScreenPointToRay (Camera.main.WorldToScreenPoint (_Trnasform.position));
+		Ray AARay = Camera.main.ScreenPointToRay (Camera.main.WorldToScreenPoint (_Transform.position));
 		
 		if(Physics.Raycast(AARay, out rayHit, 100000, layerMask)) {
 			PlayerScript ps = rayHit.collider.GetComponent<PlayerScript>();
@@ -40,13 +40,13 @@ public class EnemyShotScript : MonoBehaviour {
 		}
 		
 		
-		if(_Trnasform.position.z < -5000 || _Trnasform.position.z > 10000 || _Trnasform.position.x < -10000 || _Trnasform.position.x > 10000 ) {
+		if(_Transform.position.z < -5000 || _Transform.position.z > 10000 || _Transform.position.x < -10000 || _Transform.position.x > 10000 ) {
 			Destroy ();
 		}
 		
 		// Speed is scaled by the game's own time scale as well as frame time, so slow-motion also
 		// slows shots.
-		_Trnasform.Translate (0, 0, Time.deltaTime * timeScale * shotSpeed);
+		_Transform.Translate (0, 0, Time.deltaTime * timeScale * shotSpeed);
 	
 	}
 	

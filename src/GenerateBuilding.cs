@@ -16,8 +16,7 @@ public class GenerateBuilding : MonoBehaviour {
 	private static T GetRandomEnum<T>()
 	{
 		System.Array A = System.Enum.GetValues(typeof(T));
-		T V = (T)A.GetValue(UnityEngine.Random.Range(0, A.Length));
-		return V; 
+		return (T)A.GetValue(UnityEngine.Random.Range(0, A.Length));
 	}
 
 	public static int getBitCount(int bits)
@@ -46,7 +45,7 @@ public class GenerateBuilding : MonoBehaviour {
 			// Keeps each enum value whose bits are all set in the mask, so a zero-valued member is
 			// always kept.
 			if(((int)type & (int)theBuildings.GetValue(i)) == (int)theBuildings.GetValue(i)) {
-				listOfBuildings.Add((BuildingType)(int)theBuildings.GetValue(i));
+				listOfBuildings.Add((BuildingType)theBuildings.GetValue(i));
 			}
 		}
 

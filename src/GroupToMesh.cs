@@ -29,7 +29,7 @@ public class GroupToMesh : MonoBehaviour {
 			
 			// New objects sit under this object's parent so they outlive the Destroy below.
 			newMeshObject.transform.parent = transform.parent;
-			newMeshObject.transform.localPosition = new Vector3(0, 0, 0);
+			newMeshObject.transform.localPosition = Vector3.zero;
 			newMeshObject.name = "grouped_mesh_" + (i + 1);
 			
 			newMeshObject.AddComponent<MeshFilter>();
@@ -37,7 +37,7 @@ public class GroupToMesh : MonoBehaviour {
 			
 			newMeshObject.layer = (int)meshLayer[i]; 
 			
-			int combineInstanceArrays = 0;
+			int combineIndex = 0;
 			// The per-material count starts at 0 for the first match, hence the +1.
 			CombineInstance[] combine = new CombineInstance[meshMaterialCount[i] + 1];	
 			
@@ -48,13 +48,13 @@ public class GroupToMesh : MonoBehaviour {
 				if (meshMaterial[i].name == meshRenderer[m].material.name) {
 					
 					
-					combine[combineInstanceArrays].mesh = meshFilters[m].sharedMesh;
+					combine[combineIndex].mesh = meshFilters[m].sharedMesh;
 					// Positions are relative to this object, while rotation and scale stay world
 					// values.
-					combine[combineInstanceArrays].transform = Matrix4x4.TRS(new Vector3(meshFilters[m].transform.position.x - transform.position.x,meshFilters[m].transform.position.y - transform.position.y,meshFilters[m].transform.position.z - transform.position.z), meshFilters[m].transform.rotation, meshFilters[m].transform.lossyScale);
+					combine[combineIndex].transform = Matrix4x4.TRS(new Vector3(meshFilters[m].transform.position.x - transform.position.x,meshFilters[m].transform.position.y - transform.position.y,meshFilters[m].transform.position.z - transform.position.z), meshFilters[m].transform.rotation, meshFilters[m].transform.lossyScale);
 					meshFilters[m].gameObject.SetActive(false);
 					
-					combineInstanceArrays++;
+					combineIndex++;
 				}
 			}
 			

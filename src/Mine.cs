@@ -197,7 +197,7 @@ public class Mine : MonoBehaviour, IDamageable<float> {
     }
 
     private void setBlinkColors () {
-        Color c = new Color(255 / 255f, 0, 0, 1);
+        Color c = Color.red;
         for (int i = 0; i < model_materials.Count; i++) {
             model_materials[i].color = c;
         }

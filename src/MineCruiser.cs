@@ -146,7 +146,7 @@ public class MineCruiser : MonoBehaviour, EnemySpecial {
 			// Shots are 2 + Level/5 with integer division, so level 12 fires 4 shots 0.2 seconds
 			// apart.
 			while (i < 2 + X.i.Level / 5) {
-				secondary_gun.emmit();
+				secondary_gun.emit();
 				yield return new WaitForSeconds(0.2f);
 				i++;
 			}
@@ -212,7 +212,6 @@ public class MineCruiser : MonoBehaviour, EnemySpecial {
 			angleAdd[RL].x = angleAdd[RL].x - speedDelta * deltaSpeedCoef;
 			angleAdd[RR].x = angleAdd[RR].x - speedDelta * deltaSpeedCoef;
 		} else {//если торможение или сброс скорости равны 0 - плавно приводим двигатели в горизанонтальное положение
-			float mxLerp = lerp * _cmn.scaledDelta;
 			// While speed holds steady, the extra pitch shrinks by 5% each frame.
 			angleAdd[FL].x = angleAdd[FL].x * lerp;
 			angleAdd[FR].x = angleAdd[FR].x * lerp;

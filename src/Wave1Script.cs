@@ -27,9 +27,7 @@ public class Wave1Script : MonoBehaviour {
 		 deltaTime += Time.deltaTime;
       	if (deltaTime > INTERVAL )
       	{
-			GameObject clone;
-			Vector3 position = spawnPoint.transform.position;
-			clone = Instantiate(waveEnemyObject, position, Quaternion.identity) as GameObject;
+			Instantiate(waveEnemyObject, spawnPoint.transform.position, Quaternion.identity);
 			// Resetting rather than subtracting INTERVAL means spawns drift later by up to one
 			// frame each time.
 			deltaTime = 0.0f;

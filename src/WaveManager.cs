@@ -81,9 +81,8 @@ public class WaveManager : MonoBehaviour {
 		enemyScript[enemyScript.Count-1].formationID = formationId;
 		// Health is scaled from the base health, so setHealth must be called before the first
 		// addEnemy.
-		float healthRatio = _cmn.getScaledValue(health,PlayerData.healthScaleStart,
-			PlayerData.healthScalePercentage);
-		enemyScript[enemyScript.Count-1].setHealth((int) healthRatio);
+		enemyScript[enemyScript.Count-1].setHealth((int) _cmn.getScaledValue(health,PlayerData.healthScaleStart,
+			PlayerData.healthScalePercentage));
 		enemyScript[enemyScript.Count-1].setWaveSpeed(waveSpeed);
 		
 		// Alternates sign by position: the first enemy gets -1, the second 1, the third -1, and so

@@ -102,7 +102,7 @@ public class WaveScript : MonoBehaviour {
 			// yet.
 			if(wave_manager){
 				// create only when at Awake
-				manager = Instantiate(wave_manager, new Vector3(0.0f,0.0f,0.0f), Quaternion.identity) as GameObject;		
+				manager = Instantiate(wave_manager, Vector3.zero, Quaternion.identity) as GameObject;		
 				wave_manager_script = manager.GetComponent<WaveManager>();			
 				wave_manager_script.winOnDisable = WinOnDisable;
 				manager.SetActive(false);
@@ -238,17 +238,17 @@ public class WaveScript : MonoBehaviour {
 			// The pool may return null; the position is then skipped and not added to the manager.
 			if( obj != null) {
 				
-				EnemyScript d = obj.GetComponent<EnemyScript>();
-				d.waveSpeed = waveSpeed;
-				d.setEnemyType(enemyType);	
-				d.setOriginRotation(spawnTransform.eulerAngles);
-				d.formationID = formationId;
+				EnemyScript enemyScript = obj.GetComponent<EnemyScript>();
+				enemyScript.waveSpeed = waveSpeed;
+				enemyScript.setEnemyType(enemyType);	
+				enemyScript.setOriginRotation(spawnTransform.eulerAngles);
+				enemyScript.formationID = formationId;
 				
 				_cmn.formationManager.addToFormation(formationId,bonusType);
 				// Turns the enemy about the spawn point by the spawn yaw, so that the formation
 				// follows the spawn orientation.
 				obj.transform.RotateAround(spawnTransform.position,Vector3.up, spawnTransform.eulerAngles.y);
-				d.enableCityScript(addCityScript);
+				enemyScript.enableCityScript(addCityScript);
 				// Must be set before addEnemy, which copies formationId into the enemy.
 				wave_manager_script.formationId = formationId;
 				wave_manager_script.addEnemy(obj);

@@ -11,7 +11,7 @@ public class _2DExplosion : MonoBehaviour, Explosion {
     private List<GameObject> childrens;
 
     [HideInInspector]
-    public Vector3 size = new Vector3(1.0f,1.0f,1.0f);
+    public Vector3 size = Vector3.one;
 
     private float z = 40;
 

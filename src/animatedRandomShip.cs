@@ -20,7 +20,7 @@ public class animatedRandomShip : MonoBehaviour {
     /// </summary>
     void Awake() {
         randomPositions = new Vector3[4];
-        randomPositions[0] = new Vector3(0, 0, 0);
+        randomPositions[0] = Vector3.zero;
         randomPositions[1] = new Vector3(65, 0, 0);
         randomPositions[2] = new Vector3(0, 180, 0);
         randomPositions[3] = new Vector3(21, 320, 335);
