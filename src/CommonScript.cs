@@ -255,9 +255,9 @@ public class CommonScript : MonoBehaviour, DialogManagerDelegate, ResultScreenDe
 		WIDTH = Screen.width;
 		HEIGHT = Screen.height;
 		//ziskame WIDTH relativne k 720px
-		ratioW =(float)Screen.width/(float)referW;
+		ratioW =(float)Screen.width/referW;
 		//ziskame HEIGHT relativne k 1280px
-		ratioH =(float)Screen.height/(float)referH;		
+		ratioH =(float)Screen.height/referH;		
 				
 		// The player object needs a child named _tank_Fly holding PlayerScript, or Awake fails
 		// here.
@@ -283,9 +283,9 @@ public class CommonScript : MonoBehaviour, DialogManagerDelegate, ResultScreenDe
 		camScript.setDestination(new Vector2(0,Screen.width/5f));
 		
 		//score text instatntation
-		GameObject scoreText =  Instantiate(Resources.Load("prefabs/ui/CreditsText"),
+		Instantiate(Resources.Load("prefabs/ui/CreditsText"),
 		new Vector3(Screen.width/2f,Screen.height,1),
-		Quaternion.identity) as GameObject;
+		Quaternion.identity);
 
 		glass = GameObject.Find("UI/glass").GetComponent<Glass>();
 
@@ -296,7 +296,7 @@ public class CommonScript : MonoBehaviour, DialogManagerDelegate, ResultScreenDe
 		// The music clip comes from another AudioSource on this object, picked by the level's
 		// music index; sources 1 to 3 then have their clips cleared, so only the picked clip stays
 		// on source 0.
-		audioSource[0].clip = (AudioClip)audioSource[this.segmentGenerator.levelMusic[ X.i.Level % this.segmentGenerator.levelOrder.Length]].clip;
+		audioSource[0].clip = audioSource[this.segmentGenerator.levelMusic[ X.i.Level % this.segmentGenerator.levelOrder.Length]].clip;
 		
 		this.audioSource[1].clip =null;
 		this.audioSource[2].clip =null;
@@ -329,7 +329,7 @@ public class CommonScript : MonoBehaviour, DialogManagerDelegate, ResultScreenDe
 		float vol = 0;
 		
 		if (distance < activeDistance)
-			vol = 1 - (float)distance / activeDistance;
+			vol = 1 - distance / activeDistance;
 			
 		FMOD_playSound(_event, vol);
 	}
@@ -347,7 +347,7 @@ public class CommonScript : MonoBehaviour, DialogManagerDelegate, ResultScreenDe
 			float vol = 0;
 
 			if (distance < gunSoundDistance)
-				vol = 1 - (float)distance / gunSoundDistance;
+				vol = 1 - distance / gunSoundDistance;
 
 			audioSources[4].PlayOneShot(_audio, vol);
 		}
@@ -359,7 +359,7 @@ public class CommonScript : MonoBehaviour, DialogManagerDelegate, ResultScreenDe
 			float vol = 0;
 
 			if (distance < activeDistance)
-				vol = 1 - (float)distance / activeDistance;
+				vol = 1 - distance / activeDistance;
 
 			audioSources[4].PlayOneShot(_audio, vol);
 		}
@@ -424,8 +424,7 @@ public class CommonScript : MonoBehaviour, DialogManagerDelegate, ResultScreenDe
 
 		levelSetup = this.gameObject.GetComponent<LevelSetup>();
 				
-		GameObject lighter = GameObject.Find("light_environment");
-		sceneLight = lighter.light;
+		sceneLight = GameObject.Find("light_environment").light;
 	}
 	
 	// Update is called once per frame
@@ -836,7 +835,7 @@ public class CommonScript : MonoBehaviour, DialogManagerDelegate, ResultScreenDe
 	//instatiacia explozii na startu,textury sa nenaconet CLASS ()
 	private void preinstantiateExplosions() {
 		
-		Vector3 explosionInitPos = new Vector3(0,0,0);
+		Vector3 explosionInitPos = Vector3.zero;
 		
 		// Pool sizes cap how many explosions of each type are shown at once; when all are active,
 		// addExplosion drops the new one.

@@ -56,12 +56,12 @@ public class Glass : MonoBehaviour {
 									// Random.Range with ints excludes the maximum, and the walk
 									// below only covers the first Count-1 children, so the last
 									// child is never picked here.
-									int temp = Random.Range(0, crack.Count-1);
+									int pick = Random.Range(0, crack.Count-1);
 									int i=0;
 									int j=0;
 									int count=0;
 	
-									while(j<temp){
+									while(j<pick){
 
 										if(!crack[count%(crack.Count-1)].activeInHierarchy){
 											i=count%(crack.Count-1);
@@ -80,12 +80,12 @@ public class Glass : MonoBehaviour {
 		//deactivate crack
 		if(delta < 0) {
 			for (; delta < 0; delta++) {
-				int temp = Random.Range(0, crack.Count-1);
+				int pick = Random.Range(0, crack.Count-1);
 				int i=0;
 				int j=0;
 				int count=0;
 				
-				while(j<temp){
+				while(j<pick){
 					if(crack[count%(crack.Count-1)].activeInHierarchy){
 						i=count%(crack.Count-1);
 						j++;

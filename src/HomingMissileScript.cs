@@ -20,7 +20,7 @@ public class HomingMissileScript : MonoBehaviour {
 	private RaycastHit rayHit;
 	Transform _transform;
 	CommonScript _cmn;
-	GameObject _trailTransform;
+	GameObject _trailObject;
 	public bool smoke = true;
 	GameObject model;
 	ParticleSystem trailParticles;
@@ -88,7 +88,7 @@ public class HomingMissileScript : MonoBehaviour {
 
 		}
 
-		_trailTransform = this.gameObject.transform.FindChild("trail").gameObject;
+		_trailObject = this.gameObject.transform.FindChild("trail").gameObject;
 		target_direction = this.gameObject.transform.FindChild("target_direction").gameObject;
 		model = this.gameObject.transform.FindChild("missle").gameObject;
 

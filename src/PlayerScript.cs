@@ -28,7 +28,7 @@ public class PlayerScript : MonoBehaviour, IDamageable<float> {
 	[HideInInspector]
 	public float max_overcharge = 500f;
 	private float fallSpeed = 750f;
-	private float healthDec = 250f;	
+	private float rageEnergyDec = 250f;	
 	public float dmgMultiplier = 1f;
 	public float shotScale = 1f;
 	[HideInInspector]
@@ -329,8 +329,8 @@ public class PlayerScript : MonoBehaviour, IDamageable<float> {
 	{
 		CommonScript.Instance.musicVolume = 0.5f;		
 		corpse.SetActive(false);
-		_transform.localPosition = new Vector3(0f,0f,0f);
-		_transform.localRotation = Quaternion.Euler(new Vector3(0f,0f,0f));
+		_transform.localPosition = Vector3.zero;
+		_transform.localRotation = Quaternion.Euler(Vector3.zero);
 		health = max_health;
 		shield = max_shield;
 		fallSpeed = 750f;
@@ -480,7 +480,7 @@ public class PlayerScript : MonoBehaviour, IDamageable<float> {
 			}
 			else if(rageEnergy > 0f)
 			{
-				rageEnergy -= healthDec * _cmn.scaledDelta;
+				rageEnergy -= rageEnergyDec * _cmn.scaledDelta;
 			}
 			else
 			{

@@ -132,7 +132,6 @@ public class PlayerUIScript : MonoBehaviour {
 		// Width is read again after scaling because the collider bounds now reflect the new scale;
 		// the corner positions depend on the scaled size.
 		wBlood = blood_1.transform.collider.bounds.size.x;
-		float hBlood = blood_1.transform.collider.bounds.size.y;
 		blood_1.transform.position = new Vector3(Screen.width - wBlood, Screen.height, 1);
 		blood_2.transform.position = new Vector3(wBlood, 0, 1);
 		blood_3.transform.position = new Vector3(wBlood, Screen.height, 1);
@@ -157,7 +156,6 @@ public class PlayerUIScript : MonoBehaviour {
 		vignet_4.scale = new Vector3(scaleVignet, scaleVignet, 1);
 		
 		wVignet = vignet_1.transform.collider.bounds.size.x;
-		float hVignet = vignet_1.transform.collider.bounds.size.y;
 		vignet_1.transform.position = new Vector3(Screen.width - wVignet, Screen.height, 1);
 		vignet_2.transform.position = new Vector3(wVignet, 0, 1);
 		vignet_3.transform.position = new Vector3(wVignet, Screen.height, 1);
@@ -179,9 +177,6 @@ public class PlayerUIScript : MonoBehaviour {
 		updatePauseBG ();
 
 		if (Input.GetMouseButton(0)) {
-			float x  = Input.mousePosition.x/ratioW;
-			float y  = Input.mousePosition.y/ratioH;
-			
 			lastTouchCount = 1;
 		} else {
 			lastTouchCount = 0;

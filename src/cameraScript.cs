@@ -29,8 +29,8 @@ public class cameraScript : MonoBehaviour, GameMenuDelegate {
     private float relativeYDelta = -9999;
 
     float WIDTH;
-    float screen_1_3;
-    float screen_2_3;
+    float leftFollowEdge;
+    float rightFollowEdge;
 
     private bool intro = true;
 
@@ -170,7 +170,7 @@ public class cameraScript : MonoBehaviour, GameMenuDelegate {
 
     void Start() {
         initQuality();
-        shakePosition = new Vector3(0, 0, 0);
+        shakePosition = Vector3.zero;
         shake = 0;
         player = GameObject.FindGameObjectWithTag("Player");
         playerTransform = player.transform;
@@ -185,8 +185,8 @@ public class cameraScript : MonoBehaviour, GameMenuDelegate {
 
         // Both screen thresholds are the screen centre, so the camera follows the player toward
         // whichever side the player is on.
-        screen_1_3 = X.i.WIDTH / 2;
-        screen_2_3 = screen_1_3 * 1;
+        leftFollowEdge = X.i.WIDTH / 2;
+        rightFollowEdge = leftFollowEdge * 1;
 
         lookAt = new GameObject();
 
@@ -431,13 +431,12 @@ public class cameraScript : MonoBehaviour, GameMenuDelegate {
 
     void updatePlayerMove() {
         Vector2 position = new Vector2(playerTransform.position.x, playerTransform.position.z);
-        Vector2 pos = new Vector2(destination.x,destination.y);
         Vector2 deltaPos = new Vector2(Mathf.Abs(playerTransform.position.x - destination.x), Mathf.Abs(playerTransform.position.z - destination.y));
         
         // A fixed speed of 80 per frame during the intro, otherwise the game's current speed; the
         // step is per frame and is not scaled by deltaTime.
         float speed = intro ? 80.0f : X.i.getCurrentSpeed();
-        Vector2 v = (-position + pos).normalized * speed * _cmn.playerTimeScale;
+        Vector2 v = (-position + destination).normalized * speed * _cmn.playerTimeScale;
 
          // If the next step would overshoot on either axis, the ship snaps to the destination
          // instead; the first arrival ends the intro.
@@ -450,7 +449,7 @@ public class cameraScript : MonoBehaviour, GameMenuDelegate {
             }
         }
         else {
-			playerTransform.eulerAngles = new Vector3(0.0f,0.0f,0.0f);
+			playerTransform.eulerAngles = Vector3.zero;
             playerTransform.Translate(v.x, 0, v.y);
         }
 
@@ -467,7 +466,7 @@ public class cameraScript : MonoBehaviour, GameMenuDelegate {
             playerAngle = 90 * (touchDelta.x / max);
         }
         else {
-            float tmp = acroLoop;
+            float previousAcroLoop = acroLoop;
 
             float speedStep = 600.0f * Time.deltaTime * _cmn.playerTimeScale;
             if (acroLoop < 0) {
@@ -479,7 +478,7 @@ public class cameraScript : MonoBehaviour, GameMenuDelegate {
 
             // Once the remaining roll changes sign or drops to a small product, it is zeroed,
             // ending the loop.
-            if ((tmp * acroLoop) < 90) {
+            if ((previousAcroLoop * acroLoop) < 90) {
                 acroLoop = 0;
             }
         }
@@ -518,7 +517,7 @@ public class cameraScript : MonoBehaviour, GameMenuDelegate {
             shake -= Time.deltaTime * _cmn.gameTimeScale;
         }
         else {
-            shakePosition = new Vector3(0, 0, 0);
+            shakePosition = Vector3.zero;
         }
 
         if (LEAN) {
@@ -526,24 +525,24 @@ public class cameraScript : MonoBehaviour, GameMenuDelegate {
 
 			float delta = 1;
 			if ( 
-			(screenPos.x < screen_1_3 && _Transform.position.x < 0)
-			||(screenPos.x > screen_2_3 && _Transform.position.x > 0)
+			(screenPos.x < leftFollowEdge && _Transform.position.x < 0)
+			||(screenPos.x > rightFollowEdge && _Transform.position.x > 0)
 			){
 				// Following slows as the camera nears its bound in the player's direction; for
 				// example, at x = 1500 with bounds of 3000 it runs at half speed.
 				delta = 1 - (Mathf.Abs(_Transform.position.x) / camera_bounds);
 			}
 
-            float tmpPos = Mathf.Lerp(_Transform.position.x, playerTransform.position.x, 4 * delta * Time.deltaTime);
+            float followX = Mathf.Lerp(_Transform.position.x, playerTransform.position.x, 4 * delta * Time.deltaTime);
 
-            if (screenPos.x < screen_1_3) {
+            if (screenPos.x < leftFollowEdge) {
                 if (_Transform.position.x > -camera_bounds) {
-                    _Transform.position = new Vector3(tmpPos, cameraYpos, _Transform.position.z);
+                    _Transform.position = new Vector3(followX, cameraYpos, _Transform.position.z);
                 }
             }
-            else if (screenPos.x > screen_2_3) {
+            else if (screenPos.x > rightFollowEdge) {
                 if (_Transform.position.x < camera_bounds) {
-                    _Transform.position = new Vector3(tmpPos, cameraYpos, _Transform.position.z);
+                    _Transform.position = new Vector3(followX, cameraYpos, _Transform.position.z);
                 }
             }
 
@@ -555,30 +554,29 @@ public class cameraScript : MonoBehaviour, GameMenuDelegate {
                 _Transform.position = new Vector3(camera_bounds, cameraYpos, _Transform.position.z);
             }
 
-            float pt = (_Transform.position.x / camera_bounds) * 10;
-            lastAngle = pt;
+            lastAngle = (_Transform.position.x / camera_bounds) * 10;
         }
         else {
             screenPos = playerPos;
 
 			float delta = 1;
 			if ( 
-			(screenPos.x < screen_1_3 && _Transform.position.x < 0)
-			||(screenPos.x > screen_2_3 && _Transform.position.x > 0)
+			(screenPos.x < leftFollowEdge && _Transform.position.x < 0)
+			||(screenPos.x > rightFollowEdge && _Transform.position.x > 0)
 			){
 				delta = 1 - (Mathf.Abs(_Transform.position.x) / camera_bounds);
 			}
 
-            float tmpPos = Mathf.Lerp(_Transform.position.x, playerTransform.position.x, 1 * Time.deltaTime * delta);
+            float followX = Mathf.Lerp(_Transform.position.x, playerTransform.position.x, 1 * Time.deltaTime * delta);
 
-            if (screenPos.x < screen_1_3) {
+            if (screenPos.x < leftFollowEdge) {
                 if (_Transform.position.x > -camera_bounds) {
-                    _Transform.position = new Vector3(tmpPos, cameraYpos, _Transform.position.z);
+                    _Transform.position = new Vector3(followX, cameraYpos, _Transform.position.z);
                 }
             }
-            else if (screenPos.x > screen_2_3) {
+            else if (screenPos.x > rightFollowEdge) {
                 if (_Transform.position.x < camera_bounds) {
-                    _Transform.position = new Vector3(tmpPos, cameraYpos, _Transform.position.z);
+                    _Transform.position = new Vector3(followX, cameraYpos, _Transform.position.z);
                 }
             }
 

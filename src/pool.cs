@@ -57,8 +57,8 @@ public class Pool : MonoBehaviour
 	private AsteroidLow[] asteroidsSmallPool_s;
 	
 	
-	private GameObject[] tmpCredit;
-	private Credit[] tmpCreditScript;
+	private GameObject[] creditPool;
+	private Credit[] creditPoolScripts;
 	
 	public GameObject[] playerShots1;
 	public _2Dshot[] playerShots1s;
@@ -128,7 +128,7 @@ public class Pool : MonoBehaviour
 		asteroidsBigPool_s = new asteroid[300+0];
 		for (int i = 0; i < asteroidsBigPool.Length; i++) {
 			// Prefabs are cycled by index, so with 3 prefabs slots 0,3,6... share the first model.
-			asteroidsBigPool[i] = Instantiate(asteroidsBig[i%(asteroidsBig.Length)], new Vector3(0f,0f,0f), Quaternion.identity) as GameObject;
+			asteroidsBigPool[i] = Instantiate(asteroidsBig[i%(asteroidsBig.Length)], Vector3.zero, Quaternion.identity) as GameObject;
 			// The scripts are cached from the child named "asteroid_model", so each big asteroid
 			// prefab needs that child.
 			asteroidsBigPool_s[i] = asteroidsBigPool[i].transform.FindChild("asteroid_model").GetComponent<asteroid>();
@@ -140,7 +140,7 @@ public class Pool : MonoBehaviour
 		asteroidsSmallPool = new GameObject[100];
 		asteroidsSmallPool_s = new AsteroidLow[100];
 		for (int i = 0; i < asteroidsSmallPool.Length; i++) {
-			asteroidsSmallPool[i] = Instantiate(asteroidsSmall[i%(asteroidsSmall.Length)], new Vector3(0f,0f,0f), Quaternion.identity) as GameObject;
+			asteroidsSmallPool[i] = Instantiate(asteroidsSmall[i%(asteroidsSmall.Length)], Vector3.zero, Quaternion.identity) as GameObject;
 			// Each small asteroid prefab needs a child named "model" that carries AsteroidLow.
 			asteroidsSmallPool_s[i] = asteroidsSmallPool[i].transform.FindChild("model").GetComponent<AsteroidLow>();
 			asteroidsSmallPool[i].SetActive(false);
@@ -205,7 +205,7 @@ public class Pool : MonoBehaviour
 		enemy_4 = new GameObject[3];
 		
 		int index = 0;
-		Vector3 pos = new Vector3(0.0f,0.0f,0.0f);
+		Vector3 pos = Vector3.zero;
 		
 		for (int i = 0; i < enemy_1.Length; i++){
 			enemy_1[i] = Instantiate(enemies[0], pos, Quaternion.identity) as GameObject;
@@ -302,7 +302,7 @@ public class Pool : MonoBehaviour
 		corpse_3_big = new GameObject[3];
 		corpse_4 = new GameObject[3];
 		
-		Vector3 pos = new Vector3(0.0f,0.0f,0.0f);
+		Vector3 pos = Vector3.zero;
 		
 		for (int i = 0; i < corpse_1.Length; i++){
 			corpse_1[i] = Instantiate(enemies[0], pos, Quaternion.identity) as GameObject;
@@ -422,7 +422,7 @@ public class Pool : MonoBehaviour
 		coin_pool = new GameObject[100];
 		coin_pool_s = new Credit[100];
 		
-		Vector3 tempPos = new Vector3(0f,0f,0f);
+		Vector3 tempPos = Vector3.zero;
 		
 		for (int i = 0; i < coin_pool.Length; i++){
 			coin_pool[i] = Instantiate(coins, tempPos, Quaternion.identity) as GameObject;
@@ -460,39 +460,39 @@ public class Pool : MonoBehaviour
 	public GameObject addCreditFromPool(Vector3 _pos, CreditType type, Vector2 speed)
 	{
 		if(type == CreditType.CREDIT){
-			tmpCredit = coin_pool;
-			tmpCreditScript = coin_pool_s;
+			creditPool = coin_pool;
+			creditPoolScripts = coin_pool_s;
 		}else if (type == CreditType.HP){
-			tmpCredit = coinHP_pool;
-			tmpCreditScript = coinHP_pool_s;
+			creditPool = coinHP_pool;
+			creditPoolScripts = coinHP_pool_s;
 			// The drop sound plays whenever an HP credit is requested, even if the pool is full
 			// and null is returned.
 			CommonScript.Instance.FMOD_playSound("pickups/drop", 1f);
 		}else{
-			tmpCredit = coin_big_pool;
-			tmpCreditScript = coin_big_pool_s;
+			creditPool = coin_big_pool;
+			creditPoolScripts = coin_big_pool_s;
 		}
 		
 		
 		int index = -1;
-		for (int i = 0; i < tmpCredit.Length; i++){
+		for (int i = 0; i < creditPool.Length; i++){
 			
 			// Free credits are found by the Credit.active flag, not by activeInHierarchy, so the
 			// flag must be cleared when a credit is collected for the slot to be reused.
-			if(!tmpCreditScript[i].active){
+			if(!creditPoolScripts[i].active){
 				index = i;
-				i = tmpCredit.Length;
+				i = creditPool.Length;
 			}
 		}
 			
 		if(index != -1){
-			tmpCredit[index].transform.position = _pos;
-			tmpCredit[index].SetActive(true);
+			creditPool[index].transform.position = _pos;
+			creditPool[index].SetActive(true);
 			// The object is activated before active is set and speed applied, so the Credit script
 			// exists in an enabled object when setSpeed runs.
-			tmpCreditScript[index].active = true;
-			tmpCreditScript[index].setSpeed(speed.x, speed.y);
-			return tmpCredit[index];
+			creditPoolScripts[index].active = true;
+			creditPoolScripts[index].setSpeed(speed.x, speed.y);
+			return creditPool[index];
 		} else {
 			return null;
 		}
@@ -561,7 +561,7 @@ public class Pool : MonoBehaviour
 		enemy_mines = new GameObject[10];
 		enemy_mines_s = new Mine[10];
 		
-		Vector3 pos = new Vector3(0.0f,0.0f,0.0f);
+		Vector3 pos = Vector3.zero;
 		
 		// A level of -1 means the item is not equipped and its shot pool is left unset; a valid
 		// level indexes the matching prefab array.

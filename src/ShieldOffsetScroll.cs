@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class wat : MonoBehaviour {
+public class ShieldOffsetScroll : MonoBehaviour {
 	
 	public GameObject iShield;
 	public float iSpeed;
