@@ -208,8 +208,7 @@ public class InventoryItem : InventoryItemDelegate {
 	
 	public int getCurrentVisualLevel() {
 		if (hasRelativeIconsItem()) {
-			int level = relativeIconsItem.level;
-			return level;
+			return relativeIconsItem.level;
 		}
 		return level;
 	}

@@ -154,10 +154,10 @@ public class OverallUpgradeBar : MonoBehaviour {
 		}
 		
 		
-		float temp = getBarWidth(value, X.maxStatsSum[(int)type], maxWidth, true);
+		float barWidth = getBarWidth(value, X.maxStatsSum[(int)type], maxWidth, true);
 		// A negative width means the upgrade lowers the stat: the bar moves to the right end of
 		// the full bar, in red and above it, drawn leftward over the part that would be lost.
-		if (temp < 0){
+		if (barWidth < 0){
 			
 			upgradeBar.transform.localPosition = new Vector3(fullBar.transform.localPosition.x+fullBarToLerp.x, upgradeBar.transform.localPosition.y, aboveZ);
 			upgradeBar.color = badValue;
@@ -171,7 +171,7 @@ public class OverallUpgradeBar : MonoBehaviour {
 			isReverseValue = false;
 		}
 		
-		upgradeBar.dimensions = new Vector2(temp, upgradeBar.dimensions.y);
+		upgradeBar.dimensions = new Vector2(barWidth, upgradeBar.dimensions.y);
 	}
 	
 	
@@ -188,9 +188,9 @@ public class OverallUpgradeBar : MonoBehaviour {
 		upgradeBar.dimensions = new Vector2(fullBar.dimensions.x, upgradeBar.dimensions.y);
 	}
 	
-	public float getBarWidth(float value, float maxValue, float maxWidth, bool upgradeBar)
+	public float getBarWidth(float value, float maxValue, float maxWidth, bool isUpgradeBar)
 	{
-		return( getDividedWidthValue(value/maxValue*maxWidth, upgradeBar));
+		return( getDividedWidthValue(value/maxValue*maxWidth, isUpgradeBar));
 	}
 	
 	// Update is called once per frame

@@ -497,7 +497,7 @@ public class ResultScreen : MonoBehaviour {
 		
 		// Fixed step for a 60 fps frame. The shake, badge and overlay use it, so their speed
 		// depends on frame rate. The rows use real delta time instead.
-		const float fps = .016f; // 60
+		const float frameTime = .016f; // 60
 		float dt = Time.deltaTime;
 		
 		if (shaking) {
@@ -506,7 +506,7 @@ public class ResultScreen : MonoBehaviour {
 			resultScreenCam.gameObject.transform.Translate(-shakingX, -shakingY, 0f);
 			// The shake range shrinks by 1 - 6*0.016 = 0.904 each frame. Going from 20 down to 0.1
 			// takes about 53 frames.
-			maxShaking = Mathf.Lerp(maxShaking, 0f, shakingSpeed * fps);
+			maxShaking = Mathf.Lerp(maxShaking, 0f, shakingSpeed * frameTime);
 			shakingX = Random.Range(-maxShaking, maxShaking);
 			shakingY = Random.Range(-maxShaking, maxShaking);
 			resultScreenCam.gameObject.transform.Translate(shakingX, shakingY, 0f);
@@ -594,18 +594,18 @@ public class ResultScreen : MonoBehaviour {
 		// Alpha rises by 16% of the remaining gap per frame, so it crosses 0.92 after about 15
 		// frames.
 		if (animatingBadge) {
-			levelResultTxt.scale = Vector3.Lerp(levelResultTxt.scale, levelResultTxtDefScale, badgeEffectSpeed * fps);
+			levelResultTxt.scale = Vector3.Lerp(levelResultTxt.scale, levelResultTxtDefScale, badgeEffectSpeed * frameTime);
 			
-			levelResultTxt.gameObject.transform.localPosition = new Vector3(levelResultTxt.gameObject.transform.localPosition.x, Mathf.Lerp(levelResultTxt.gameObject.transform.localPosition.y, 0f, arrivingAcceleration * fps), levelResultTxt.gameObject.transform.localPosition.z);
-			levelResultTxt.color = new Color(levelResultTxt.color.r, levelResultTxt.color.g, levelResultTxt.color.b, Mathf.Lerp(levelResultTxt.color.a, 1f, (badgeEffectSpeed / 2f) * fps));
+			levelResultTxt.gameObject.transform.localPosition = new Vector3(levelResultTxt.gameObject.transform.localPosition.x, Mathf.Lerp(levelResultTxt.gameObject.transform.localPosition.y, 0f, arrivingAcceleration * frameTime), levelResultTxt.gameObject.transform.localPosition.z);
+			levelResultTxt.color = new Color(levelResultTxt.color.r, levelResultTxt.color.g, levelResultTxt.color.b, Mathf.Lerp(levelResultTxt.color.a, 1f, (badgeEffectSpeed / 2f) * frameTime));
 			
-			currentBadge[BADGE_SPRITE].dimensions  = Vector2.Lerp(currentBadge[BADGE_SPRITE].dimensions, currentBadgeDefaultDimensions, badgeEffectSpeed * fps);
-			currentBadge[BADGE_SHADOW].dimensions  = Vector2.Lerp(currentBadge[BADGE_SHADOW].dimensions, currentBadgeShadowDefaultDimensions, badgeEffectSpeed * fps);
+			currentBadge[BADGE_SPRITE].dimensions  = Vector2.Lerp(currentBadge[BADGE_SPRITE].dimensions, currentBadgeDefaultDimensions, badgeEffectSpeed * frameTime);
+			currentBadge[BADGE_SHADOW].dimensions  = Vector2.Lerp(currentBadge[BADGE_SHADOW].dimensions, currentBadgeShadowDefaultDimensions, badgeEffectSpeed * frameTime);
 			
-			currentBadge[BADGE_SPRITE].gameObject.transform.localPosition = new Vector3(currentBadge[BADGE_SPRITE].gameObject.transform.localPosition.x, Mathf.Lerp(currentBadge[BADGE_SPRITE].gameObject.transform.localPosition.y, 0f, arrivingAcceleration * fps), currentBadge[BADGE_SPRITE].gameObject.transform.localPosition.z);
+			currentBadge[BADGE_SPRITE].gameObject.transform.localPosition = new Vector3(currentBadge[BADGE_SPRITE].gameObject.transform.localPosition.x, Mathf.Lerp(currentBadge[BADGE_SPRITE].gameObject.transform.localPosition.y, 0f, arrivingAcceleration * frameTime), currentBadge[BADGE_SPRITE].gameObject.transform.localPosition.z);
 			
-			currentBadge[BADGE_SPRITE].color = new Color(currentBadge[BADGE_SPRITE].color.r, currentBadge[BADGE_SPRITE].color.g, currentBadge[BADGE_SPRITE].color.b, Mathf.Lerp(currentBadge[BADGE_SPRITE].color.a, 1f, (badgeEffectSpeed / 2f) * fps));
-			currentBadge[BADGE_SHADOW].color = new Color(currentBadge[BADGE_SHADOW].color.r, currentBadge[BADGE_SHADOW].color.g, currentBadge[BADGE_SHADOW].color.b, Mathf.Lerp(currentBadge[BADGE_SHADOW].color.a, currentBadgeShadowDefOpacity, (badgeEffectSpeed / 2f) * fps));
+			currentBadge[BADGE_SPRITE].color = new Color(currentBadge[BADGE_SPRITE].color.r, currentBadge[BADGE_SPRITE].color.g, currentBadge[BADGE_SPRITE].color.b, Mathf.Lerp(currentBadge[BADGE_SPRITE].color.a, 1f, (badgeEffectSpeed / 2f) * frameTime));
+			currentBadge[BADGE_SHADOW].color = new Color(currentBadge[BADGE_SHADOW].color.r, currentBadge[BADGE_SHADOW].color.g, currentBadge[BADGE_SHADOW].color.b, Mathf.Lerp(currentBadge[BADGE_SHADOW].color.a, currentBadgeShadowDefOpacity, (badgeEffectSpeed / 2f) * frameTime));
 			
 			arrivingAcceleration *= arrivingAccelerationDef;
 			
@@ -660,7 +660,7 @@ public class ResultScreen : MonoBehaviour {
 			if (animationOverlayEffectRevealing) {
 				// Smooth time is 12*0.016 = 0.192 s. Past 0.98 the alpha snaps to 1 and the
 				// fade-out begins.
-				overlayEffectAlpha = Mathf.SmoothDamp(overlayEffectAlpha, 1f, ref animVelocity, 12f * fps);
+				overlayEffectAlpha = Mathf.SmoothDamp(overlayEffectAlpha, 1f, ref animVelocity, 12f * frameTime);
 			
 				if (overlayEffectAlpha > .98f) {
 					animationOverlayEffectRevealing = false;
@@ -671,7 +671,7 @@ public class ResultScreen : MonoBehaviour {
 			
 				// Loses 8% of the alpha per frame, so getting from 1 to below 0.01 takes about 55
 				// frames.
-				overlayEffectAlpha = Mathf.Lerp(overlayEffectAlpha, 0f, 5f * fps);
+				overlayEffectAlpha = Mathf.Lerp(overlayEffectAlpha, 0f, 5f * frameTime);
 				
 				if (overlayEffectAlpha < .01f) {
 					animateOverlayEffect = false;

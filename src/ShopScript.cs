@@ -122,20 +122,20 @@ public class ShopScript : MonoBehaviour , TextWindow.TextWindowDelegate , Upgrad
 	
 	void UpgradeDelegate.itemUpgraded (InventoryItem item, bool playSound = false)
 	{
-		int ite_ind = item. getCurrentVisualLevel ();
+		int visualLevel = item. getCurrentVisualLevel ();
 		
-		GameObject[] ite_nmo1 = null;
-		GameObject ite_nmo2 = null;
+		GameObject[] changeableModels = null;
+		GameObject nextModel = null;
 		
-		bool ite_bool = item. getModelParentPrefix () != null && shipChangeableModels. TryGetValue (item. getModelParentPrefix (), out ite_nmo1);
+		bool hasModels = item. getModelParentPrefix () != null && shipChangeableModels. TryGetValue (item. getModelParentPrefix (), out changeableModels);
 		
-		if (ite_bool) {
-			foreach (GameObject go in ite_nmo1) {
+		if (hasModels) {
+			foreach (GameObject go in changeableModels) {
 				// The next model is named prefix plus visual level + 1, e.g. prefix "wings_armor_"
 				// at visual level 1 gives "wings_armor_2". It stays null when no such child
 				// exists.
-				if (go. name. Equals (item. getModelParentPrefix () + "" + (ite_ind + 1))) {
-					ite_nmo2 = go;
+				if (go. name. Equals (item. getModelParentPrefix () + "" + (visualLevel + 1))) {
+					nextModel = go;
 					break;
 				}
 			}
@@ -145,7 +145,7 @@ public class ShopScript : MonoBehaviour , TextWindow.TextWindowDelegate , Upgrad
 		// running yet.
 		animationDelayRunning = true;
 		// currentModel is captured now, as the last selectItem left it, not after the delay.
-		StartCoroutine (doItemUpgradedWithDelay (item, currentModel, ite_nmo2));
+		StartCoroutine (doItemUpgradedWithDelay (item, currentModel, nextModel));
 		
 		if (playSound) {
 			item.getShopListItemParentObject().playUpgradeSound(item);
@@ -545,8 +545,6 @@ public class ShopScript : MonoBehaviour , TextWindow.TextWindowDelegate , Upgrad
 		GameObject scrollBarGameObject = scrollBar.gameObject;
 		
 		GameObject toContentGameObject = null;
-		string containerGameObject = null;
-		
 		if(sbTransformPosY == -9999)
 		{
 			sbTransformPosY = scrollBarGameObject.transform.position.y;
@@ -556,9 +554,8 @@ public class ShopScript : MonoBehaviour , TextWindow.TextWindowDelegate , Upgrad
 			sbBl = scrollBar.scrollBarLength;
 		}
 		
-		containerGameObject = toContent;
-		toContentGameObject = scrollableArea.gameObject.transform.FindChild (containerGameObject).gameObject;
-		currentContainer = containerGameObject;
+		toContentGameObject = scrollableArea.gameObject.transform.FindChild (toContent).gameObject;
+		currentContainer = toContent;
 		
 		// The old container is parked at x -800 and the new one placed at x 347 before it becomes
 		// the scroll content.
@@ -570,7 +567,7 @@ public class ShopScript : MonoBehaviour , TextWindow.TextWindowDelegate , Upgrad
 		
 		// Example: content size 2000 and a collider 800 high give length 2000 - 400 + margin, with
 		// 400 visible.
-		scrollableArea.ContentLength = ScrollContent.contentSizes [containerGameObject] - scrollViewBoxCollider.size.y/2 + ScrollContent.SHOP_SCROLL_AREA_BOTTOM_MARGIN;
+		scrollableArea.ContentLength = ScrollContent.contentSizes [toContent] - scrollViewBoxCollider.size.y/2 + ScrollContent.SHOP_SCROLL_AREA_BOTTOM_MARGIN;
 		scrollableArea.VisibleAreaLength = scrollViewBoxCollider.size.y/2;
 		
 		
@@ -591,7 +588,7 @@ public class ShopScript : MonoBehaviour , TextWindow.TextWindowDelegate , Upgrad
 		scrollBar.scrollBarLength = sbBl - yOffset;
 		
 		// The first item of the new tab is selected, so every container needs at least one item.
-		shopContentScrollArea.GetComponent<ScrollContent> ().getShopListItems (containerGameObject) [0].GetComponent<ShopListItem> ().shopListItemSelected ();
+		shopContentScrollArea.GetComponent<ScrollContent> ().getShopListItems (toContent) [0].GetComponent<ShopListItem> ().shopListItemSelected ();
 		scrollableArea.SetScrollPercentWithoutEvent (0);
 	}
 	
@@ -601,11 +598,11 @@ public class ShopScript : MonoBehaviour , TextWindow.TextWindowDelegate , Upgrad
 		{
 			if(go.GetComponent<tk2dSlicedSprite>())
 			{
-				inputArray.Add (go.GetComponent<tk2dSlicedSprite>() as tk2dBaseSprite);
+				inputArray.Add (go.GetComponent<tk2dSlicedSprite>());
 			}
 			if(go.GetComponent<tk2dSprite>())
 			{
-				inputArray.Add (go.GetComponent<tk2dSprite>() as tk2dBaseSprite);
+				inputArray.Add (go.GetComponent<tk2dSprite>());
 			}
 			if(go.childCount > 0)
 			{
@@ -661,7 +658,7 @@ public class ShopScript : MonoBehaviour , TextWindow.TextWindowDelegate , Upgrad
 	
 	
 	private int tut2ColorCounter;
-	private bool colorCounterTmp;
+	private bool peakCounted;
 	/// <summary>
 	/// Tutorial 2 flashes the area towards green with a 2 s ping-pong. A peak counts when green is
 	/// within 0.01; the next peak is armed only after green drops by more than 0.5, so each peak
@@ -680,16 +677,16 @@ public class ShopScript : MonoBehaviour , TextWindow.TextWindowDelegate , Upgrad
 			
 			if((Color.green - tutorial2AnimSprite.color).g < 0.01f)
 			{
-				if(colorCounterTmp == false)
+				if(peakCounted == false)
 				{
 					tut2ColorCounter++;
 					playSoundDelayed("menu/tutorial-pulse",0);
-					colorCounterTmp = true;
+					peakCounted = true;
 				}
 			}
 			else if((Color.green - tutorial2AnimSprite.color).g > 0.5f)
 			{
-				colorCounterTmp = false;
+				peakCounted = false;
 			}
 		}
 		
@@ -757,7 +754,7 @@ public class ShopScript : MonoBehaviour , TextWindow.TextWindowDelegate , Upgrad
 			// around its rest position. The range decays by about 4/s and the shake stops at 0.1.
 			shipParentObject.transform.Translate(-shakingX, -shakingY, -shakingZ);
 			
-			maxShaking = Mathf.Lerp(maxShaking, 0, 4 * Time.deltaTime);
+			maxShaking = Mathf.Lerp(maxShaking, 0, shakingSpeed * Time.deltaTime);
 			
 			shakingX = UnityEngine.Random.Range(-maxShaking, maxShaking);
 			shakingY = UnityEngine.Random.Range(-maxShaking, maxShaking);
@@ -1070,7 +1067,7 @@ public class ShopScript : MonoBehaviour , TextWindow.TextWindowDelegate , Upgrad
 			
 			List<GameObject> mobjs = new List<GameObject>();
 			string modelsKey = tmpItem.getModelParentPrefix();
-			List<bool> activeList = new List<bool>();
+			List<bool> hiddenList = new List<bool>();
 			if(modelsKey != null)
 			{
 				int childCount = shipParentObject.transform.childCount;
@@ -1094,9 +1091,7 @@ public class ShopScript : MonoBehaviour , TextWindow.TextWindowDelegate , Upgrad
 							{
 								if(child.gameObject.name.EndsWith((listItem.getItemData().getCurrentLevel()+1)+""))
 								{
-									// activeList stores the inverse: true means that model is
-									// currently hidden.
-									activeList.Add (!child.gameObject.activeInHierarchy);
+									hiddenList.Add (!child.gameObject.activeInHierarchy);
 									mobjs.Add (child.gameObject);
 								}
 							}
@@ -1104,7 +1099,7 @@ public class ShopScript : MonoBehaviour , TextWindow.TextWindowDelegate , Upgrad
 							{
 								if(_int <= listItem.getItemData().getCurrentLevel()+1)
 								{
-									activeList.Add (!child.gameObject.activeInHierarchy);
+									hiddenList.Add (!child.gameObject.activeInHierarchy);
 									mobjs.Add (child.gameObject);
 								}
 							}
@@ -1115,7 +1110,7 @@ public class ShopScript : MonoBehaviour , TextWindow.TextWindowDelegate , Upgrad
 							{
 								if(child.gameObject.name.EndsWith((listItem.getItemData().getCurrentVisualLevel()+1)+""))
 								{
-									activeList.Add (!child.gameObject.activeInHierarchy);
+									hiddenList.Add (!child.gameObject.activeInHierarchy);
 									mobjs.Add (child.gameObject);
 								}
 							}
@@ -1123,7 +1118,7 @@ public class ShopScript : MonoBehaviour , TextWindow.TextWindowDelegate , Upgrad
 							{
 								if(_int <= listItem.getItemData().getCurrentVisualLevel()+1)
 								{
-									activeList.Add (!child.gameObject.activeInHierarchy);
+									hiddenList.Add (!child.gameObject.activeInHierarchy);
 									mobjs.Add (child.gameObject);
 								}
 							}
@@ -1132,14 +1127,14 @@ public class ShopScript : MonoBehaviour , TextWindow.TextWindowDelegate , Upgrad
 				}
 				
 				int countModelsObjectsAux = mobjs.Count;
-				int countActiveness = activeList.Count;
+				int countActiveness = hiddenList.Count;
 				if(lastSelectedModels != null)
 				{
 					setShowOutlineObj (lastSelectedModels, false);
 				}
 				
 				// The outline is shown only when the last matched model is already visible.
-				if(countActiveness != 0 && !(activeList.ToArray()[countActiveness-1]))
+				if(countActiveness != 0 && !(hiddenList.ToArray()[countActiveness-1]))
 				{
 					setShowOutlineObj (mobjs.ToArray(), true);
 				}
@@ -1154,9 +1149,9 @@ public class ShopScript : MonoBehaviour , TextWindow.TextWindowDelegate , Upgrad
 				}
 				
 				// If the last model is hidden, the full set is remembered and that last model is
-				// dropped from mobjs. activeList and mobjs were filled together, so the index
+				// dropped from mobjs. hiddenList and mobjs were filled together, so the index
 				// lines up.
-				if(countActiveness != 0 && activeList.ToArray()[countActiveness-1])
+				if(countActiveness != 0 && hiddenList.ToArray()[countActiveness-1])
 				{
 					lastSelectedModels = mobjs.ToArray();
 					mobjs.RemoveAt(countActiveness-1);
@@ -1197,7 +1192,7 @@ public class ShopScript : MonoBehaviour , TextWindow.TextWindowDelegate , Upgrad
 			
 			GameObject newModelObj = null;
 			string modelKey = tmpItem.getModelParentPrefix();
-			bool isActive = false;
+			bool isHidden = false;
 			if(modelKey != null)
 			{
 				int childCount = shipParentObject.transform.childCount;
@@ -1209,7 +1204,7 @@ public class ShopScript : MonoBehaviour , TextWindow.TextWindowDelegate , Upgrad
 					if (child.gameObject.name.Contains(modelKey) && child.gameObject.name.EndsWith((listItem.getItemData().getCurrentLevel()+1)+""))
 					{
 						// True means the matched model is currently hidden.
-						isActive = !child.gameObject.activeInHierarchy;
+						isHidden = !child.gameObject.activeInHierarchy;
 						newModelObj = child.gameObject;
 						break;
 					}
@@ -1220,7 +1215,7 @@ public class ShopScript : MonoBehaviour , TextWindow.TextWindowDelegate , Upgrad
 					setShowOutlineObj (lastSelectedModel, false);
 				}
 				
-				if(!isActive)
+				if(!isHidden)
 				{
 					setShowOutlineObj (newModelObj, true);
 				}
@@ -1232,7 +1227,7 @@ public class ShopScript : MonoBehaviour , TextWindow.TextWindowDelegate , Upgrad
 					enableDisableParentAndLeaveOutline(newModelObj, true);
 				}
 				
-				if(isActive)
+				if(isHidden)
 				{
 					lastSelectedModel = newModelObj;
 					newModelObj = null;
@@ -1295,7 +1290,7 @@ public class ShopScript : MonoBehaviour , TextWindow.TextWindowDelegate , Upgrad
 		{
 			GameObject goChild = parent.transform.GetChild(i).gameObject;
 			
-			if(!goChild.name.Equals("outline_obj"))
+			if(!goChild.name.Equals(CreateObjectForOutline.OUTLINE_OBJ_NAME))
 			{
 				goChild.SetActive(!enableOutline);
 			}
@@ -1332,7 +1327,7 @@ public class ShopScript : MonoBehaviour , TextWindow.TextWindowDelegate , Upgrad
             return;
         }
 
-        Transform t = parent.transform.FindChild(CreateObjectForOutline.OUTLINE_OBJ_NAME) as Transform;
+        Transform t = parent.transform.FindChild(CreateObjectForOutline.OUTLINE_OBJ_NAME);
         if (t != null)
         {
             GameObject go = t.gameObject;
@@ -1377,7 +1372,7 @@ public class ShopScript : MonoBehaviour , TextWindow.TextWindowDelegate , Upgrad
             {
                 continue;
             }
-            Transform t = parent.transform.FindChild(CreateObjectForOutline.OUTLINE_OBJ_NAME) as Transform;
+            Transform t = parent.transform.FindChild(CreateObjectForOutline.OUTLINE_OBJ_NAME);
             if (t != null)
             {
                 GameObject go = t.gameObject;
@@ -1804,9 +1799,8 @@ public class ShopScript : MonoBehaviour , TextWindow.TextWindowDelegate , Upgrad
 	/// current torque is used against the projected weight.
 	/// </summary>
 	public int getUpgradeSpeed (ShopListItem item) {
-		int speed;
 		int maxSpeed = X.i.getMaxSpeed();
-		int dmgPlus;
+		int torque;
 		int weight;
 		if(X.i.inventoryItems[4][0] == item.getItemData())
 		{
@@ -1819,19 +1813,15 @@ public class ShopScript : MonoBehaviour , TextWindow.TextWindowDelegate , Upgrad
 			{
 				upgradeEngineTorque += item.getItemData().getStatValue(Stats.EngineTorque);
 			}
-			int weightTest = X.i.getCurrentWeight();
-			dmgPlus = upgradeEngineTorque;
-			weight = weightTest;
+			torque = upgradeEngineTorque;
+			weight = X.i.getCurrentWeight();
 		}
 		else
 		{
-			int engineStats = X.i.inventoryItems[4][0].getStatValue(Stats.EngineTorque);
-			int weightTest = getUpgradeWeight(item);
-			dmgPlus = engineStats;
-			weight = weightTest;
+			torque = X.i.inventoryItems[4][0].getStatValue(Stats.EngineTorque);
+			weight = getUpgradeWeight(item);
 		}
-		speed = dmgPlus - weight;
-		return speed;
+		return torque - weight;
 	}
 	
 	/// <summary>

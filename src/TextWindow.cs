@@ -72,8 +72,7 @@ public class TextWindow : MonoBehaviour {
         GameObject closeButtonGraphic = closeButton.transform.FindChild("ButtonGraphic").gameObject;
 
         //inizio nuova modifica che non fa cagare
-        GameObject closeButtonText2 = closeButtonGraphic.transform.FindChild("Text").gameObject;
-        tk2dTextMesh textMeshComponent = closeButtonText2.GetComponent<tk2dTextMesh>();
+        tk2dTextMesh textMeshComponent = closeButtonGraphic.transform.FindChild("Text").GetComponent<tk2dTextMesh>();
 
         textMeshComponent.text = closeButtonText;
         //fine
@@ -200,9 +199,7 @@ public class TextWindow : MonoBehaviour {
 
         Bounds textBox = textMesh.GetEstimatedMeshBoundsForString(this.textContent);
 
-        float contentHeight = textBox.size.y;
-
-        return contentHeight;
+        return textBox.size.y;
     }
 
     /// <summary>
@@ -218,9 +215,7 @@ public class TextWindow : MonoBehaviour {
 
         Bounds textBox = textMesh.GetEstimatedMeshBoundsForString(theText);
 
-        float contentHeight = textBox.size.y;
-
-        return contentHeight;
+        return textBox.size.y;
     }
     
 

@@ -949,15 +949,15 @@ public class X {
 	
 	public static void parseLoadedData(){
 		i.inventoryItems = new InventoryItem[Enum.GetNames(typeof(InventoryItemType)).Length][];
-		int numNumTypes = Enum.GetNames(typeof(InventoryItemType)).Length;
-		for (int i = 0; i < 5; i++) {
+		int typeCount = Enum.GetNames(typeof(InventoryItemType)).Length;
+		for (int i = 0; i < typeCount; i++) {
 			instance.inventoryItems[i] = new InventoryItem[SaveLoad.arrayLengths[i]];
 		}
 
 
 		
 		int s=0;
-		for (int i = 0; i < numNumTypes; i++) {
+		for (int i = 0; i < typeCount; i++) {
 			for (int j = 0; j < SaveLoad.arrayLengths[i]; j++) {
 				instance.inventoryItems[i][j] = SaveLoad.saveData[s];
 				instance.inventoryItems[i][j].reloadLocalizations();

@@ -162,7 +162,7 @@ public class menuMainScript : MonoBehaviour {
 		}
 	}
 
-	private void startGameScene(tk2dUIItem wat) {
+	private void startGameScene(tk2dUIItem button) {
 		hangar.GetComponent<hangarScript>().loadScene("gameScene");
 	}
 
