@@ -1,7 +1,6 @@
 // The host's building blocks: objects, components, UI pieces, clips and sounds, as scenes and prefabs
 // are made of them; nothing decorative (a sprite is a name).
 using System;
-using System.Reflection;
 using UnityEngine;
 
 namespace Host {
@@ -25,15 +24,6 @@ public static class Build {
 		T c = go.AddComponent<T>();
 		init(c);
 		return c;
-	}
-
-	/// <summary>Sets a field by name, public or serialized private, as the inspector does.</summary>
-	public static void Set(object target, string field, object value) {
-		for (Type t = target.GetType(); t != null; t = t.BaseType) {
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) { f.SetValue(target, value); return; }
-		}
-		throw new MissingFieldException(target.GetType().Name, field);
 	}
 
 	public static BoxCollider Box(GameObject go, float w, float h) {

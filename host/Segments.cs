@@ -26,9 +26,9 @@ public static class Segments {
 		return root;
 	}
 
-	static GestureStruct G(WaveGesture gesture, float value) { return new GestureStruct { gesture = gesture, value = value }; }
+	static GestureStruct Gesture(WaveGesture gesture, float value) { return new GestureStruct { gesture = gesture, value = value }; }
 
-	static GestureStruct G(WaveGesture gesture, float value, GestureOption option, float optionValue) {
+	static GestureStruct Gesture(WaveGesture gesture, float value, GestureOption option, float optionValue) {
 		return new GestureStruct { gesture = gesture, value = value, option = new[] { option }, optionVal = new[] { optionValue } };
 	}
 
@@ -52,12 +52,12 @@ public static class Segments {
 	static GameObject Segment0(GameObject manager) {
 		GameObject root = Root("segment_0");
 		Wave(root, manager, 7000, 0, EnemyType.ENEMY_1, WaveType.F_1, 5, 0.5f, 1, BonusType.BONUS_CREDITS,
-			G(WaveGesture.GUNS_ACTIVE, 0), G(WaveGesture.WAIT, 1.5f), G(WaveGesture.SPIN, 45, GestureOption.RADIUS, 2));
+			Gesture(WaveGesture.GUNS_ACTIVE, 0), Gesture(WaveGesture.WAIT, 1.5f), Gesture(WaveGesture.SPIN, 45, GestureOption.RADIUS, 2));
 		Building(root, BuildingType.DESTRUCTABLE, -1800, 12000);
 		Wave(root, manager, 16000, 0, EnemyType.ENEMY_2a, WaveType.F_2, 3, 0.6f, 2, BonusType.BONUS_HP,
-			G(WaveGesture.GUNS_ACTIVE, 0), G(WaveGesture.NEXT_STATE_POS_H, 0.7f), G(WaveGesture.SPIN, -90, GestureOption.RADIUS, 2));
+			Gesture(WaveGesture.GUNS_ACTIVE, 0), Gesture(WaveGesture.NEXT_STATE_POS_H, 0.7f), Gesture(WaveGesture.SPIN, -90, GestureOption.RADIUS, 2));
 		// A long column of scouts off to the side, for combos.
-		WaveScript column = Wave(root, manager, 19000, 1500, EnemyType.ENEMY_1, WaveType.F_6, 20, 0.3f, 6, BonusType.BONUS_CREDITS, G(WaveGesture.GUNS_UNACTIVE, 0));
+		WaveScript column = Wave(root, manager, 19000, 1500, EnemyType.ENEMY_1, WaveType.F_6, 20, 0.3f, 6, BonusType.BONUS_CREDITS, Gesture(WaveGesture.GUNS_UNACTIVE, 0));
 		column.lifeTime = LifeTime.OFF_SCREEN;
 		column.waveSpacing = 400;
 		Add<WinPosition>(Obj("win", root, 0, 0, 30000));
@@ -73,7 +73,7 @@ public static class Segments {
 		Building(root, BuildingType.SPIRAL_SHOT, 1800, 17000);
 		Building(root, BuildingType.LASER, 0, 20000);
 		Wave(root, manager, 24000, 0, EnemyType.ENEMY_3, WaveType.F_6, 3, 0.4f, 3, BonusType.NONE,
-			G(WaveGesture.GUNS_ACTIVE, 0), G(WaveGesture.NEXT_STATE_TIME, 2), G(WaveGesture.RANDOM_NAV_POINT, 0)).WinOnDisable = true;
+			Gesture(WaveGesture.GUNS_ACTIVE, 0), Gesture(WaveGesture.NEXT_STATE_TIME, 2), Gesture(WaveGesture.RANDOM_NAV_POINT, 0)).WinOnDisable = true;
 		return root;
 	}
 
@@ -81,11 +81,11 @@ public static class Segments {
 	static GameObject Segment2(GameObject manager) {
 		GameObject root = Root("segment_2");
 		Wave(root, manager, 7000, 1500, EnemyType.INTERCEPTOR, WaveType.F_6, 1, 1, 4, BonusType.BONUS_CREDITS,
-			G(WaveGesture.SET_ACCELERATION, 2), G(WaveGesture.WAIT, 1.5f), G(WaveGesture.SET_SPEED, 0.1f), G(WaveGesture.WAIT, 12), G(WaveGesture.SET_SPEED, 1)).addCityScript = false;
+			Gesture(WaveGesture.SET_ACCELERATION, 2), Gesture(WaveGesture.WAIT, 1.5f), Gesture(WaveGesture.SET_SPEED, 0.1f), Gesture(WaveGesture.WAIT, 12), Gesture(WaveGesture.SET_SPEED, 1)).addCityScript = false;
 		Wave(root, manager, 20000, -1500, EnemyType.MINE_CRUISER, WaveType.F_6, 1, 1, 5, BonusType.WIN,
-			G(WaveGesture.SET_ACCELERATION, 2), G(WaveGesture.WAIT, 1.5f), G(WaveGesture.SET_SPEED, 0.1f),
-			G(WaveGesture.ENEMY_SPECIAL, 0, GestureOption.OPEN_DOOR, 0), G(WaveGesture.ENEMY_SPECIAL, 0, GestureOption.SECONDARY_GUN, 0),
-			G(WaveGesture.GUNS_ACTIVE, 0), G(WaveGesture.WAIT, 20), G(WaveGesture.SET_SPEED, 1)).addCityScript = false;
+			Gesture(WaveGesture.SET_ACCELERATION, 2), Gesture(WaveGesture.WAIT, 1.5f), Gesture(WaveGesture.SET_SPEED, 0.1f),
+			Gesture(WaveGesture.ENEMY_SPECIAL, 0, GestureOption.OPEN_DOOR, 0), Gesture(WaveGesture.ENEMY_SPECIAL, 0, GestureOption.SECONDARY_GUN, 0),
+			Gesture(WaveGesture.GUNS_ACTIVE, 0), Gesture(WaveGesture.WAIT, 20), Gesture(WaveGesture.SET_SPEED, 1)).addCityScript = false;
 		Add<WinPosition>(Obj("win", root, 0, 0, 70000));
 		return root;
 	}

@@ -56,7 +56,6 @@ public class Animation : Behaviour, IEnumerable {
 		state.fromStart = true;
 		return true;
 	}
-	public void Stop() { foreach (AnimationState s in states) Stop(s.name); }
 	public void Stop(string name) {
 		AnimationState s = this[name];
 		if (s != null && s.playing) { s.playing = false; s.time = 0; }

@@ -27,7 +27,6 @@ public class AudioSource : Behaviour {
 	}
 	public void Pause() { if (isPlaying) pausedAt = time; }
 	public void Stop() { startedAt = float.MinValue; pausedAt = -1; }
-	public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1); }
 	public void PlayOneShot(AudioClip c, float volumeScale) {
 		if (c != null) Engine.Log("audio: " + name + " plays one shot " + c.name + (mute ? " (muted)" : ""));
 	}

@@ -15,7 +15,6 @@ public struct Vector2 {
 	public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
 	public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
 	public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-	public static Vector2 operator *(float d, Vector2 a) { return a * d; }
 	public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
 	public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).magnitude < 1e-5f; }
 	public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
@@ -29,7 +28,6 @@ public struct Vector2 {
 public struct Vector3 {
 	public float x, y, z;
 	public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-	public Vector3(float x, float y) : this(x, y, 0) {}
 	public float this[int i] {
 		get { return i == 0 ? x : i == 1 ? y : z; }
 		set { if (i == 0) x = value; else if (i == 1) y = value; else z = value; }
@@ -39,7 +37,6 @@ public struct Vector3 {
 	public static Vector3 up { get { return new Vector3(0, 1, 0); } }
 	public static Vector3 right { get { return new Vector3(1, 0, 0); } }
 	public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
-	public static Vector3 back { get { return new Vector3(0, 0, -1); } }
 	public float magnitude { get { return Mathf.Sqrt(x * x + y * y + z * z); } }
 	public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 	public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
@@ -56,7 +53,6 @@ public struct Vector3 {
 	public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 	public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 	public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-	public static Vector3 operator *(float d, Vector3 a) { return a * d; }
 	public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 	public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 1e-9f; }
 	public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
@@ -171,9 +167,7 @@ public struct Color {
 		t = Mathf.Clamp01(t);
 		return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 	}
-	public static Color operator *(Color c, float d) { return new Color(c.r * d, c.g * d, c.b * d, c.a * d); }
 	public static Color operator *(Color a, Color b) { return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a); }
-	public static Color operator +(Color a, Color b) { return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a); }
 	public static Color operator -(Color a, Color b) { return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a); }
 	public static bool operator ==(Color a, Color b) { return a.r == b.r && a.g == b.g && a.b == b.b && a.a == b.a; }
 	public static bool operator !=(Color a, Color b) { return !(a == b); }
@@ -230,13 +224,10 @@ public static class Mathf {
 	public static float Abs(float f) { return Math.Abs(f); }
 	public static int Abs(int f) { return Math.Abs(f); }
 	public static float Min(float a, float b) { return a < b ? a : b; }
-	public static int Min(int a, int b) { return a < b ? a : b; }
 	public static float Max(float a, float b) { return a > b ? a : b; }
-	public static int Max(int a, int b) { return a > b ? a : b; }
 	public static float Floor(float f) { return (float)Math.Floor(f); }
 	public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
 	public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
-	public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
 	public static float Clamp01(float v) { return Clamp(v, 0, 1); }
 	public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 	public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0, length); }

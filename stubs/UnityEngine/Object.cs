@@ -30,7 +30,6 @@ public class Object {
 	public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
 		return Prefabs.Clone(original, (Transform t) => { t.position = position; t.rotation = rotation; });
 	}
-	public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
 	public static void Destroy(Object o) { Destroy(o, 0); }
 	public static void Destroy(Object o, float delay) {
@@ -59,13 +58,11 @@ public class GameObject : Object {
 		AttachComponent(cachedTransform);
 		if (!isAsset) Engine.roots.Add(this);
 	}
-	public GameObject(string name, params Type[] types) : this(name) { foreach (Type t in types) AddComponent(t); }
 
 	public Transform transform { get { return cachedTransform; } }
 	public GameObject gameObject { get { return this; } }
 	public bool activeSelf { get { return activeSelfFlag; } }
 	public bool activeInHierarchy { get { return activeSelfFlag && !IsDestroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-	[Obsolete] public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 	internal bool IsLive { get { return !isAsset && !IsDestroyed; } }
 
 	public void SetActive(bool value) {
@@ -218,16 +215,13 @@ public class Component : Object {
 
 	public Component GetComponent(Type type) { return owner.GetComponent(type); }
 	public T GetComponent<T>() { return owner.GetComponent<T>(); }
-	public Component GetComponent(string type) { return owner.GetComponent(type); }
 	public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
 	public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-	public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(false); }
 	public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
 
 	public Renderer renderer { get { return owner.renderer; } }
 	public Collider collider { get { return owner.collider; } }
 	public AudioSource audio { get { return owner.audio; } }
-	public Light light { get { return owner.light; } }
 	public Animation animation { get { return owner.animation; } }
 	public Camera camera { get { return owner.camera; } }
 	public Rigidbody rigidbody { get { return owner.rigidbody; } }

@@ -101,7 +101,6 @@ public class ParticleSystem : Component {
 	public Color startColor = Color.white;
 	public bool isPlaying { get; private set; }
 	public void Play() { isPlaying = true; }
-	public void Stop() { isPlaying = false; }
 	public void Clear() { time = 0; }
 	public void Emit(int count) {}
 }
