@@ -1084,7 +1084,7 @@ public class CommonScript : MonoBehaviour, DialogManagerDelegate, ResultScreenDe
 		} 	
 	}
 	
-	public bool isPoinInScreen(Vector3 _pos3D) {
+	public bool isPointInScreen(Vector3 _pos3D) {
 		Vector2 screenPos = Camera.main.WorldToScreenPoint(_pos3D);
 		
 		if(screenPos.x > 0 && screenPos.x < Screen.width && screenPos.y > 0 && screenPos.y < Screen.height) {
@@ -1096,7 +1096,7 @@ public class CommonScript : MonoBehaviour, DialogManagerDelegate, ResultScreenDe
 		return false;
 	}
 	
-	public bool isPoinInScreen(Vector2 _pos) {
+	public bool isPointInScreen(Vector2 _pos) {
 		
 		if(_pos.x > 0 && _pos.x < Screen.width && _pos.y > 0 && _pos.y < Screen.height) {
 
@@ -1107,7 +1107,7 @@ public class CommonScript : MonoBehaviour, DialogManagerDelegate, ResultScreenDe
 	}
 	  
 
-	public bool isPoinInShootingArea(Vector2 _pos) {
+	public bool isPointInShootingArea(Vector2 _pos) {
 
 		// The shooting area reaches one screen width past each side and 20 percent of the height
 		// above and below; the player's area has no margin at the top.
@@ -1118,7 +1118,7 @@ public class CommonScript : MonoBehaviour, DialogManagerDelegate, ResultScreenDe
 		return false;
 	}
 	
-	public bool isPoinInPlayerShootingArea(Vector2 _pos) {
+	public bool isPointInPlayerShootingArea(Vector2 _pos) {
 
 		if(_pos.x > -Screen.width && _pos.x < Screen.width*2 && _pos.y > Screen.height*-0.2f && _pos.y < Screen.height) {
 			return true;

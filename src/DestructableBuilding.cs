@@ -151,7 +151,7 @@ public class DestructableBuilding : MonoBehaviour, IDamageable<float> {
 	public void hit (float dmg) {
 		// Damage is ignored while the building is off-screen, using screenPos from the last
 		// Update.
-		if(_cmn.isPoinInScreen(screenPos)) {
+		if(_cmn.isPointInScreen(screenPos)) {
 			health -= dmg;
 			
 			// destroyPrepinac stops repeated hits from starting a second Destroy while one is

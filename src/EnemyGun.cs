@@ -103,7 +103,7 @@ public class EnemyGun : MonoBehaviour {
 						if(parent.parent.animation){
 							parent.parent.animation.Play("interceptor_canon_fire");
 						}
-						if(_cmn.isPoinInShootingArea(Camera.main.WorldToScreenPoint(parent.position))){
+						if(_cmn.isPointInShootingArea(Camera.main.WorldToScreenPoint(parent.position))){
 							
 							if(fmod){
 								_cmn.FMOD_playSoundByDistance(sound, Vector3.Distance(_cmn.player.transform.position, _transform.position), maxSoundDistance);						
@@ -171,7 +171,7 @@ public class EnemyGun : MonoBehaviour {
 		}		
 		// For homing missiles this only plays the sound; no missile is spawned here.
 		if(shotType == ShotType.ENEMY_HOMING_MISSILE){
-			if(_cmn.isPoinInScreen(parent.position)){
+			if(_cmn.isPointInScreen(parent.position)){
 				if(fmod){
 					_cmn.FMOD_playSoundByDistance(sound, Vector3.Distance(_cmn.player.transform.position, _transform.position));						
 				}else{

@@ -281,7 +281,7 @@ public class EnemyScript : MonoBehaviour, IDamageable<float> {
 	
 	public void hit(float dmg) {	
 		//делать это надо только тогда когда враг в экрана игрока
-		if (!death && _cmn.isPoinInScreen(screenPos)) {
+		if (!death && _cmn.isPointInScreen(screenPos)) {
 			hitCounter = 0.05f;
 			
 			// A damage value of -1 means an instant kill, whatever health is left.
@@ -751,7 +751,7 @@ public class EnemyScript : MonoBehaviour, IDamageable<float> {
 		if (lifeTime == LifeTime.DESTROY) {
 			// DESTROY ships that stay off screen for more than 3 seconds are taken out of the wave
 			// and returned to the pool.
-			if (!_cmn.isPoinInScreen(screenPos)) {
+			if (!_cmn.isPointInScreen(screenPos)) {
 				if (offScreenDuration > 3) {
 					if (myManager) {
 						myManager.RemoveEnemy(myId);

@@ -43,7 +43,7 @@ public class Glass : MonoBehaviour {
 	
 	}
 
-	public void updateCraks(float health, float max_health){
+	public void updateCracks(float health, float max_health){
 		
 		if( health < 0.0f) { health = 0; }
 

@@ -112,7 +112,7 @@ public class MineCruiser : MonoBehaviour, EnemySpecial {
 		// The loop runs until the object is disabled, which stops its coroutines.
 		while (true) {
 			//пока не попадает в область экрана нло будет находиться в покое
-			while (!_cmn.isPoinInScreen(enemy.screenPos)) {
+			while (!_cmn.isPointInScreen(enemy.screenPos)) {
 				yield return new WaitForSeconds(0.1f);
 			}
 			

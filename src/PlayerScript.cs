@@ -295,7 +295,7 @@ public class PlayerScript : MonoBehaviour, IDamageable<float> {
 				if(shield <= 0)
 				{
 					health -= dmg;
-					_cmn.glass.updateCraks(health, max_health);
+					_cmn.glass.updateCracks(health, max_health);
 					if(health <= 0)
 					{
 						gameOver();
@@ -310,7 +310,7 @@ public class PlayerScript : MonoBehaviour, IDamageable<float> {
 					{
 						health += shield;
 						shield = 0f;
-						_cmn.glass.updateCraks(health, max_health);
+						_cmn.glass.updateCracks(health, max_health);
 						if(health <= 0)
 						{
 							gameOver();
@@ -344,7 +344,7 @@ public class PlayerScript : MonoBehaviour, IDamageable<float> {
 			health = max_health;
 		}
 		
-		_cmn.glass.updateCraks(health, max_health);
+		_cmn.glass.updateCracks(health, max_health);
 		gameObject.particleSystem.Play();
 	}
 	

@@ -269,7 +269,7 @@ public class WaveScript : MonoBehaviour {
 		} else {
 			if(checkPos){
 				// x is set to 0 so that only the scroll position (y, z) decides visibility.
-				if(_cmn.isPoinInScreen(new Vector3(0.0f,_transform.position.y,_transform.position.z))) {
+				if(_cmn.isPointInScreen(new Vector3(0.0f,_transform.position.y,_transform.position.z))) {
 					generate = true;
 					checkPos = false;
 				}

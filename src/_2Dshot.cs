@@ -90,7 +90,7 @@ public class _2Dshot : MonoBehaviour {
         // whatever the screen width.
         _transform.Translate(0, speed * _cmn.scaledDelta * _cmn.ratioW, 0);
 
-        if (!_cmn.isPoinInShootingArea(new Vector2(_transform.position.x, _transform.position.y))) {
+        if (!_cmn.isPointInShootingArea(new Vector2(_transform.position.x, _transform.position.y))) {
             gameObject.SetActive(false);
             // The flag is cleared along with the object, so pool owners can check it without
             // querying the GameObject.

@@ -56,7 +56,7 @@ public class cameraScript : MonoBehaviour, GameMenuDelegate {
     private float camera_bounds = 3000;
     private float cameraYpos;
 
-    private Quaternion defaultRoatation;
+    private Quaternion defaultRotation;
 
     private Transform[] nav_point;
 
@@ -238,7 +238,7 @@ public class cameraScript : MonoBehaviour, GameMenuDelegate {
         playerTransform.Rotate(0.0f, 0.0f, 0.0f);
     }
 
-    void castPosiotion(Vector2 position) {
+    void castPosition(Vector2 position) {
         RaycastHit hit;
         Ray ray = Camera.main.ScreenPointToRay(position);
 
@@ -350,14 +350,14 @@ public class cameraScript : MonoBehaviour, GameMenuDelegate {
                             if (newPosition.y < 0) newPosition.y = 0;
                             if (newPosition.y > Screen.height) newPosition.y = Screen.height;
                             touchDelta = new Vector2(playerPos.x - touch.x - relativeXDelta, playerPos.y - touch.y - relativeYDelta); 
-                            castPosiotion(newPosition);
+                            castPosition(newPosition);
                             relativeX = touch.x;
                         }
                     }
                     else {
                         if (absoluteControlDelay <= 0) {
                             touchDelta = new Vector2(playerPos.x - touch.x, playerPos.y - touch.y); 
-                            castPosiotion(touch);
+                            castPosition(touch);
                         }
                     }
                 }
@@ -603,7 +603,7 @@ public class cameraScript : MonoBehaviour, GameMenuDelegate {
         }
     }
 
-    public void setRandomGenerte(bool _generate,float _interval) {
+    public void setRandomGenerate(bool _generate,float _interval) {
         randomGenerate = _generate;
         randomGenerateInterval = _interval;
     }

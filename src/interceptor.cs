@@ -59,7 +59,7 @@ public class interceptor : MonoBehaviour, EnemySpecial{
 		
 		// onScreen counts scaled time while visible and resets to 0 off screen, so the doors open
 		// only after 0.7 s of unbroken visibility.
-		if(_cmn.isPoinInScreen(_enemy.getScreenPos()))
+		if(_cmn.isPointInScreen(_enemy.getScreenPos()))
 		{
 			onScreen += scaledDelta;
 			// active is never cleared, so the opening animation and sound happen once per
