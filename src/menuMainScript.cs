@@ -367,7 +367,7 @@ public class menuMainScript : MonoBehaviour {
 		while(shopParentObject.GetComponent<Animation>().isPlaying) {
 			yield return new WaitForSeconds (0.1f);
 		}
-		playerCamera.fieldOfView = backupPlayerCameraFOW;
+		playerCamera.fieldOfView = backupPlayerCameraFOV;
 		playerCamera.gameObject.SetActive(false);
 		environmentCamera.cullingMask = layerAll;
 		mainMenuParentObject.SetActive(true);
@@ -378,7 +378,7 @@ public class menuMainScript : MonoBehaviour {
 		Destroy(shopParentObject);
 	}
 
-	private float backupPlayerCameraFOW;
+	private float backupPlayerCameraFOV;
 
 	private void changeToShop() {
 	 	// Jumps the hangar animation to its end so the shop opens on the finished pose.
@@ -404,8 +404,8 @@ public class menuMainScript : MonoBehaviour {
 		playerCamera.cullingMask = layerPlayer;
 		playerCamera.gameObject.SetActive(true);
 		environmentCamera.cullingMask = layerExclPlayer;
-		// The player camera FOV is saved here and restored by doCangeToHangar.
-		backupPlayerCameraFOW = playerCamera.fieldOfView;
+		// The player camera FOV is saved here and restored by doChangeToHangar.
+		backupPlayerCameraFOV = playerCamera.fieldOfView;
 		playerCamera.fieldOfView = 59;
 		// Moves the player camera viewport 65% below the screen bottom.
 		playerCamera.rect = new Rect(playerCamera.rect.x, -0.65f, playerCamera.rect.width, playerCamera.rect.height);
